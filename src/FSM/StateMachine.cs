@@ -97,6 +97,7 @@ namespace FSM
 							state_.Enter();
 						}
 					}
+					else break;
 				}
 
 				if( state_ != null )

@@ -1,0 +1,118 @@
+// Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.Events, Canvas): widgets keep their state; the host's click
+// and slide commands invoke the calls wired in the scene file.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+	public abstract class UnityEventBase
+	{
+		internal readonly List<Action<object>> persistent_ = new List<Action<object>>();
+		internal void AddPersistent(Action<object> call) { persistent_.Add(call); }
+		public void RemoveAllListeners() { ClearListeners(); }
+		protected abstract void ClearListeners();
+	}
+	[Serializable]
+	public class UnityEvent : UnityEventBase
+	{
+		readonly List<UnityAction> calls_ = new List<UnityAction>();
+		public void AddListener(UnityAction a) { calls_.Add(a); }
+		public void RemoveListener(UnityAction a) { calls_.Remove(a); }
+		protected override void ClearListeners() { calls_.Clear(); }
+		public void Invoke()
+		{
+			foreach (var p in persistent_.ToArray()) p(null);
+			foreach (var c in calls_.ToArray()) c();
+		}
+	}
+	[Serializable]
+	public class UnityEvent<T0> : UnityEventBase
+	{
+		readonly List<UnityAction<T0>> calls_ = new List<UnityAction<T0>>();
+		public void AddListener(UnityAction<T0> a) { calls_.Add(a); }
+		public void RemoveListener(UnityAction<T0> a) { calls_.Remove(a); }
+		protected override void ClearListeners() { calls_.Clear(); }
+		public void Invoke(T0 arg)
+		{
+			foreach (var p in persistent_.ToArray()) p(arg);
+			foreach (var c in calls_.ToArray()) c(arg);
+		}
+	}
+}
+
+namespace UnityEngine
+{
+	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+	public class Canvas : Behaviour
+	{
+		public Camera worldCamera;
+		public RenderMode renderMode;
+		public int sortingOrder;
+	}
+	public class CanvasGroup : Behaviour { public float alpha = 1f; public bool interactable = true; public bool blocksRaycasts = true; }
+	public class RectTransform : Transform { public Vector2 anchoredPosition; public Vector2 sizeDelta; }
+}
+
+namespace UnityEngine.UI
+{
+	using UnityEngine.Events;
+
+	public abstract class Graphic : MonoBehaviour
+	{
+		public Color color = Color.white;
+		public bool raycastTarget = true;
+	}
+	public class Image : Graphic
+	{
+		public Sprite sprite;
+		public float fillAmount = 1f;
+	}
+	public class RawImage : Graphic { public Texture texture; }
+	public class Text : Graphic
+	{
+		[SerializeField] string text_ = "";
+		public string text { get { return text_; } set { text_ = value; } }
+		public int fontSize = 14;
+	}
+	public class Selectable : MonoBehaviour
+	{
+		public bool interactable = true;
+		public Graphic targetGraphic;
+		public bool IsInteractable() { return interactable; }
+	}
+	public class Button : Selectable
+	{
+		[Serializable] public class ButtonClickedEvent : UnityEvent { }
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+		/// <summary>A click as the event system would deliver it (not Unity API): only when interactable and active.</summary>
+		public bool Click()
+		{
+			if (!interactable || !isActiveAndEnabled) return false;
+			onClick.Invoke();
+			return true;
+		}
+	}
+	public class Slider : Selectable
+	{
+		[Serializable] public class SliderEvent : UnityEvent<float> { }
+		public SliderEvent onValueChanged = new SliderEvent();
+		public float minValue = 0f, maxValue = 1f;
+		public bool wholeNumbers;
+		[SerializeField] float value_;
+		public float value
+		{
+			get { return value_; }
+			set
+			{
+				var v = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue);
+				if (v == value_) return;
+				value_ = v;
+				onValueChanged.Invoke(v);
+			}
+		}
+	}
+	public class Toggle : Selectable { public bool isOn; }
+	public class ScrollRect : MonoBehaviour { public Vector2 normalizedPosition; public RectTransform content; }
+}
