@@ -1,5 +1,5 @@
 using UnityEngine;
-using Sony.Vita.SavedGame.SaveLoad;
+using static Sony.Vita.SavedGame.SaveLoad;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Sony.Vita.SavedGame.SaveLoad;
+using static Sony.Vita.SavedGame.SaveLoad;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
