@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Adventure;
+using Continuation = Adventure.Continuation;
 using FSM;
 using UnityEngine;
 using Xunit;

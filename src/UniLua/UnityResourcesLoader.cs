@@ -28,6 +28,7 @@ namespace UniLua
                     System.Threading.Thread.Sleep(1);
                 }
 
+            if (!string.IsNullOrEmpty(www.error)) return null;
             byte[] bytes = www.bytes;
             MemoryStream ms = new MemoryStream(bytes);
 
