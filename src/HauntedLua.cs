@@ -47,6 +47,10 @@ public class HauntedLua
 	/// </summary>
 	private void BindScriptClasses()
 	{
+		lua_.Bind("SystemDataForLua", typeof(Haunted.SystemDataForLua));
+		lua_.Bind("FlagsForLua", typeof(Haunted.FlagsForLua));
+		lua_.Bind("SystemForLua", typeof(SystemForLua));
+		lua_.Bind("AudioSystemForLua", typeof(AudioSystemForLua));
 	}
 
 	/// <summary>

@@ -1,0 +1,49 @@
+using System;
+using UnityEngine;
+
+/*! スクリプト用システム */
+/// <summary>
+/// Saving for the scripts and the save screens: the game data into a slot, the system data into
+/// SaveLoadController.kSystemDataSlot. The slot parameters set through SaveLoadController before
+/// each save are written beside it. Saves are written at once; IsSaving is true only during one.
+/// </summary>
+public class SystemForLua
+{
+	static bool		saving_;
+
+	public static bool IsSaving()
+	{
+		return saving_;
+	}
+
+	/*! ゲームデータのセーブ: list が false なら自動セーブ (再開用スロット) として */
+	public static void SaveGameData( int slot , bool list = true )
+	{
+		byte[] bytes	= Common.Instance().game_data.ToBytes();
+		Save( () => list ? SavedGames.Instance().SavedGameSaveList( bytes , slot ) : SavedGames.Instance().SavedGameAutoSave( bytes , slot ) );
+	}
+
+	/*! システムデータのセーブ */
+	public static void SaveSystemData()
+	{
+		byte[] bytes	= Common.Instance().system_data.ToBytes();
+		Save( () => SavedGames.Instance().SavedGameSaveList( bytes , SaveLoadController.kSystemDataSlot ) );
+	}
+
+	static void Save( Func<bool> write )
+	{
+		saving_	= true;
+		try
+		{
+			write();
+		}
+		catch( System.IO.IOException e )
+		{
+			Debug.LogError( "SystemForLua: save failed: " + e.Message );
+		}
+		finally
+		{
+			saving_	= false;
+		}
+	}
+}
