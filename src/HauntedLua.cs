@@ -47,6 +47,7 @@ public class HauntedLua
 	/// </summary>
 	private void BindScriptClasses()
 	{
+		lua_.Bind("VitaButtonInputForLua", typeof(VitaButtonInputForLua));
 		lua_.Bind("SystemDataForLua", typeof(Haunted.SystemDataForLua));
 		lua_.Bind("FlagsForLua", typeof(Haunted.FlagsForLua));
 		lua_.Bind("SystemForLua", typeof(SystemForLua));

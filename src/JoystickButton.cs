@@ -54,7 +54,7 @@ public class JoystickButton
 
         if( mode_ == Mode.KeyCode )
         {
-            result = Input.GetKey( key_code_ );
+            result = Input.GetKey( (KeyCode)key_code_ );
         }
         else if( mode_ == Mode.Button )
         {
@@ -131,8 +131,8 @@ public class JoystickAxis
 
         if( mode_ == Mode.KeyCode )
         {
-            bool positive = Input.GetKey( key_code_positive_ );
-            bool negative = Input.GetKey( key_code_negative_ );
+            bool positive = Input.GetKey( (KeyCode)key_code_positive_ );
+            bool negative = Input.GetKey( (KeyCode)key_code_negative_ );
             // Both held or neither held gives 0, so opposite directions cancel out.
             if( positive != negative )
             {
