@@ -22,8 +22,10 @@ public abstract class WorldTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
 		World.Reset();
 		World.SceneFolder = Scenes;
-		// SavedGames keeps the folder of the persistent data path it was made under: a fresh one for this test.
-		typeof(SavedGames).GetField("instance_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		// SavedGames keeps the folder of the persistent data path it was made under, and the Lua state its globals:
+		// fresh ones for this test.
+		foreach (var t in new[] { typeof(SavedGames), typeof(HauntedLua) })
+			t.GetField("instance_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 	}
 
 	public virtual void Dispose()

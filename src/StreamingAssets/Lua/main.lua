@@ -9,3 +9,5 @@ dofile("Lua/Database/AlbumList.lua")
 dofile("Lua/Database/CastMessage.lua")
 dofile("Lua/Database/BinauralVoice.lua")
 
+-- The adventure runtime (InitializeAdventure, UpdateAdventure, LoadAdventureScript...).
+dofile("Lua/Adventure/Adventure.lua")
