@@ -127,6 +127,7 @@ static class Program
 	static object Arg(string s, Type t)
 	{
 		if (t == typeof(string)) return s;
+		if (s == "null" && !t.IsValueType) return null;
 		if (t.IsEnum) return Enum.Parse(t, s);
 		if (t == typeof(bool)) return bool.Parse(s);
 		return Convert.ChangeType(s, t, Inv);

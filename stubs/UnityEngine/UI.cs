@@ -7,10 +7,27 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
+	/// <summary>A call wired in the scene file (not Unity API). Its target is a serialized reference, so the copy an
+	/// Instantiate makes calls into the clone when the target lies inside the cloned tree, as in Unity.</summary>
+	[Serializable]
+	public class PersistentCall
+	{
+		public Object target;
+		public string method;
+		internal void Invoke(object arg)
+		{
+			if (target == null) return;
+			for (var ty = target.GetType(); ty != null; ty = ty.BaseType)
+			{
+				var m = Array.Find(ty.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly), x => x.Name == method);
+				if (m != null) { m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg }); return; }
+			}
+		}
+	}
 	public abstract class UnityEventBase
 	{
-		internal readonly List<Action<object>> persistent_ = new List<Action<object>>();
-		internal void AddPersistent(Action<object> call) { persistent_.Add(call); }
+		internal readonly List<PersistentCall> persistent_ = new List<PersistentCall>();
+		internal void AddPersistent(PersistentCall call) { persistent_.Add(call); }
 		public void RemoveAllListeners() { ClearListeners(); }
 		protected abstract void ClearListeners();
 	}
@@ -23,7 +40,7 @@ namespace UnityEngine.Events
 		protected override void ClearListeners() { calls_.Clear(); }
 		public void Invoke()
 		{
-			foreach (var p in persistent_.ToArray()) p(null);
+			foreach (var p in persistent_.ToArray()) p.Invoke(null);
 			foreach (var c in calls_.ToArray()) c();
 		}
 	}
@@ -36,7 +53,7 @@ namespace UnityEngine.Events
 		protected override void ClearListeners() { calls_.Clear(); }
 		public void Invoke(T0 arg)
 		{
-			foreach (var p in persistent_.ToArray()) p(arg);
+			foreach (var p in persistent_.ToArray()) p.Invoke(arg);
 			foreach (var c in calls_.ToArray()) c(arg);
 		}
 	}

@@ -1,5 +1,7 @@
-// Stand-in for 2D Toolkit's legacy button (tk2dButton): down, up and pressed events with the button. There is no
+// Stand-in for 2D Toolkit's legacy button (tk2dButton): pressed, down and up events with the button. There is no
 // touch hit-testing: the host's `tap PATH` command calls SimulateDown, steps a frame, then calls SimulateUp.
+// The game's handlers read the cursor in the pressed event before their down event moves it ("the first tap
+// selects, a second tap confirms"), so a touch raises the pressed event first.
 using UnityEngine;
 
 public class tk2dButton : MonoBehaviour
@@ -21,28 +23,29 @@ public class tk2dButton : MonoBehaviour
 	public event ButtonHandlerDelegate ButtonUpEvent;
 
 	/// <summary>
-	/// Not 2D Toolkit API: a finger comes down on the button. Shows buttonDownSprite and raises ButtonDownEvent.
-	/// Does nothing (returns false) when the button is disabled or inactive.
+	/// Not 2D Toolkit API: a finger comes down on the button. Shows buttonPressedSprite and raises
+	/// ButtonPressedEvent, then shows buttonDownSprite and raises ButtonDownEvent. Does nothing (returns false) when
+	/// the button is disabled or inactive.
 	/// </summary>
 	public bool SimulateDown()
 	{
 		if (!isActiveAndEnabled) return false;
+		ShowSprite(buttonPressedSprite);
+		if (ButtonPressedEvent != null) ButtonPressedEvent(this);
 		ShowSprite(buttonDownSprite);
 		if (ButtonDownEvent != null) ButtonDownEvent(this);
 		return true;
 	}
 
 	/// <summary>
-	/// Not 2D Toolkit API: the finger lifts on the button. Shows buttonUpSprite and raises ButtonUpEvent, then
-	/// shows buttonPressedSprite and raises ButtonPressedEvent. Does nothing (returns false) when disabled or inactive.
+	/// Not 2D Toolkit API: the finger lifts on the button. Shows buttonUpSprite and raises ButtonUpEvent. Does
+	/// nothing (returns false) when disabled or inactive.
 	/// </summary>
 	public bool SimulateUp()
 	{
 		if (!isActiveAndEnabled) return false;
 		ShowSprite(buttonUpSprite);
 		if (ButtonUpEvent != null) ButtonUpEvent(this);
-		ShowSprite(buttonPressedSprite);
-		if (ButtonPressedEvent != null) ButtonPressedEvent(this);
 		return true;
 	}
 

@@ -140,6 +140,7 @@ namespace Scene.OptionMenu
 		void OnEnable ()
 		{
 			VitaDeviceInputController.OnkCrossButtonEDown += HandleOnkCrossButtonEDown;
+			VitaDeviceInputController.OnkStartButtonEDown += HandleOnkStartButtonEDown;
 			VitaDeviceInputController.OnkLeftButtonEDown += UpdateVolumeSetting;
 			VitaDeviceInputController.OnkLeftButtonERepeat += OnButtonLeftRightLongPress;
 			VitaDeviceInputController.OnkLeftButtonEUp += OnButtonLeftRightEUp;
@@ -273,6 +274,7 @@ namespace Scene.OptionMenu
 		void DisableButton ()
 		{
 			VitaDeviceInputController.OnkCrossButtonEDown -= HandleOnkCrossButtonEDown;
+			VitaDeviceInputController.OnkStartButtonEDown -= HandleOnkStartButtonEDown;
 			VitaDeviceInputController.OnkLeftButtonEDown -= UpdateVolumeSetting;
 			VitaDeviceInputController.OnkLeftButtonERepeat -= OnButtonLeftRightLongPress;
 			VitaDeviceInputController.OnkLeftButtonEUp -= OnButtonLeftRightEUp;
