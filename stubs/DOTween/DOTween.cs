@@ -1,5 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): the shortcuts and settings this game calls (DOColor on UI images,
-// DOLocalMoveX, DOKill, SetLoops, SetEase), as real tweens stepped by the engine's frames with Time.deltaTime.
+// DOLocalMoveX, DOKill, SetLoops, SetEase), as real tweens stepped by the engine's frames in unscaled time: the game fades
+// its save screen while the time scale is 0 and waits for that fade in real time, so its tweens ignore the time scale.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -80,7 +81,7 @@ namespace DG.Tweening
 
 		static void Step()
 		{
-			float dt = Time.deltaTime;
+			float dt = Time.unscaledDeltaTime;
 			foreach (var t in running_.ToArray())
 			{
 				if (t.killed_) continue;

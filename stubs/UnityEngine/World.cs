@@ -341,7 +341,7 @@ namespace UnityEngine
 				foreach (var x in (IList)v) nl.Add(CloneValue(x, map));
 				return nl;
 			}
-			if (t.IsValueType || !t.IsSerializable || t.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute))) return v;
+			if (t.IsValueType || !t.IsDefined(typeof(SerializableAttribute), false) || t.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute))) return v;
 			var n = Activator.CreateInstance(t);
 			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) f.SetValue(n, CloneValue(f.GetValue(v), map));
 			return n;
