@@ -17,4 +17,24 @@ public static class SpriteHelper
 		int id = collection.GetSpriteIdByName (name);
 		return id >= 0 && id < collection.spriteDefinitions.Length && collection.spriteDefinitions [id].name == name;
 	}
+
+	/// <summary>
+	/// Sets the colour of every sprite and text mesh in the tree under parent (parent included), except the objects
+	/// named in excludes and everything under them.
+	/// </summary>
+	public static void ChangeChildrenColor (Transform parent, Color color, string[] excludes)
+	{
+		if (excludes != null && System.Array.IndexOf (excludes, parent.name) >= 0) {
+			return;
+		}
+		foreach (tk2dBaseSprite sprite in parent.GetComponents<tk2dBaseSprite> ()) {
+			sprite.color = color;
+		}
+		foreach (tk2dTextMesh text in parent.GetComponents<tk2dTextMesh> ()) {
+			text.color = color;
+		}
+		foreach (Transform child in parent) {
+			ChangeChildrenColor (child, color, excludes);
+		}
+	}
 }

@@ -74,7 +74,7 @@ namespace UnityEngine
 			var name = Path.GetFileNameWithoutExtension(full);
 			if (ext == ".json" && (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
 			{
-				if (!cache_.TryGetValue(full, out var go)) cache_[full] = go = SceneFile.LoadPrefab(full);
+				if (!cache_.TryGetValue(full, out var go)) go = SceneFile.LoadPrefab(full, g => cache_[full] = g);
 				return type == typeof(Component) || !typeof(Component).IsAssignableFrom(type) ? go : ((GameObject)go).GetComponent(type);
 			}
 			if (ext == ".wav" && type.IsAssignableFrom(typeof(AudioClip))) return AudioClip.FromWav(name, File.ReadAllBytes(full));

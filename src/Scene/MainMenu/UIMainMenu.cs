@@ -3,6 +3,7 @@ using System.Collections;
 using System.Linq;
 using UI.List;
 using ForUniLua;
+using Color = UnityEngine.Color;
 
 namespace Scene.MainMenu
 {
