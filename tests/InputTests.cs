@@ -88,9 +88,12 @@ public class InputTests : WorldTest
 		var camera = Find("Camera").GetComponent<Camera>();
 		Assert.Same(camera, Find("Canvas").GetComponent<Canvas>().worldCamera);
 		Assert.Same(camera, Find("Circle").GetComponent<tk2dButton>().viewCamera);
+		Assert.Same(camera, Find("BackCanvas").GetComponent<Canvas>().worldCamera);
 
 		Find("Canvas/Tap").GetComponent<UGUITap2VitaButton>().OnTap();
 		Assert.Equal("DU", Hold(on => { }, F.kTriangle, 1));
+		Find("BackCanvas/Back").GetComponent<BackButton>().BackButtonPressed();
+		Assert.Equal("DU", Hold(on => { }, F.kCross, 1));
 		var circle = Find("Circle").GetComponent<tk2dButton>();
 		circle.SimulateDown();
 		circle.SimulateUp();
