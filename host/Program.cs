@@ -71,7 +71,7 @@ static class Program
 
 	static GameObject Obj(string path)
 	{
-		return GameObject.Find(path) ?? World.AllObjects().FirstOrDefault(g => Path(g) == path || Path(g).EndsWith("/" + path))
+		return GameObject.Find(path) ?? World.AllObjects().FirstOrDefault(g => { var p = Path(g); return p == path || p.EndsWith("/" + path); })
 			?? throw new InvalidOperationException("no object " + path);
 	}
 	static string Path(GameObject g) { return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name; }
@@ -96,7 +96,7 @@ static class Program
 		{
 			var p = Vector2.Lerp(from, to, i / (float)moves);
 			Input.mousePosition = p;
-			Input.SetTouches(new Touch { position = p, deltaPosition = (to - from) / moves, phase = TouchPhase.Moved });
+			Input.SetTouches(new Touch { position = p, phase = TouchPhase.Moved });
 			World.Step();
 		}
 		Input.SetKey(KeyCode.Mouse0, false);
@@ -108,7 +108,7 @@ static class Program
 	static void Call(string[] w)
 	{
 		bool isStatic = w[1] == "static";
-		var spec = isStatic ? w[2] : w[2];
+		var spec = w[2];
 		int dot = spec.LastIndexOf('.');
 		var typeName = spec.Substring(0, dot);
 		var methodName = spec.Substring(dot + 1);
@@ -156,7 +156,7 @@ static class Program
 		if (v is UnityEngine.Object o) return o ? o.name : "null";
 		if (v is string s) return "\"" + s + "\"";
 		if (v is float f) return f.ToString("0.###", Inv);
-		if (v is System.Collections.IList l && !(v is string)) return "[" + string.Join(", ", l.Cast<object>().Take(8).Select(Fmt)) + (l.Count > 8 ? ", ..." : "") + "]";
+		if (v is System.Collections.IList l) return "[" + string.Join(", ", l.Cast<object>().Take(8).Select(Fmt)) + (l.Count > 8 ? ", ..." : "") + "]";
 		if (v is Delegate || v is UnityEngine.Events.UnityEventBase) return "(calls)";
 		return v.ToString();
 	}

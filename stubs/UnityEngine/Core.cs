@@ -11,10 +11,7 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; private set; }
 		internal static void Advance(float dt)
 		{
@@ -22,10 +19,9 @@ namespace UnityEngine
 			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
-			unscaledTime += dt;
 			realtimeSinceStartup += dt;
 		}
-		internal static void Reset() { timeScale = 1f; deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0; frameCount = 0; }
+		internal static void Reset() { timeScale = 1f; deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0; frameCount = 0; }
 	}
 
 	public static class Debug
@@ -37,23 +33,13 @@ namespace UnityEngine
 			World.LogWriter?.Invoke(line);
 		}
 		public static void Log(object message) { Write("", message); }
-		public static void Log(object message, Object context) { Write("", message); }
-		public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
-		public static void LogError(object message, Object context) { Write("Error: ", message); }
 		public static void LogException(Exception e) { Write("Exception: ", e.Message); }
-		public static void Assert(bool condition) { if (!condition) Write("Assert: ", "failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) Write("Assert: ", message); }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static bool isDebugBuild { get { return true; } }
 	}
 
-	public enum RuntimePlatform { WindowsEditor, OSXEditor, LinuxPlayer, WindowsPlayer, IPhonePlayer, Android, PSP2 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { Japanese, English, Unknown }
+	public enum RuntimePlatform { LinuxPlayer }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -68,17 +54,12 @@ namespace UnityEngine
 			}
 		}
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static string temporaryCachePath
 		{
 			get { var p = Path.Combine(Path.GetTempPath(), "game-cache-" + Environment.ProcessId); Directory.CreateDirectory(p); return p; }
 		}
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return false; } }
 		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
 		public static NetworkReachability internetReachability
 		{
 			get { return Environment.GetEnvironmentVariable("GAME_OFFLINE") == "1" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
@@ -89,15 +70,11 @@ namespace UnityEngine
 			World.QuitRequested = true;
 			foreach (var c in World.Components()) World.Call(c, "OnApplicationQuit");
 		}
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-		internal static void Reset() { runInBackground = false; }
 	}
 
 	public static class Screen
 	{
 		public static int width = 960, height = 544;
-		public static bool fullScreen;
-		public static int sleepTimeout;
 	}
 
 	public class YieldInstruction { }
@@ -106,7 +83,6 @@ namespace UnityEngine
 		internal float seconds_;
 		public WaitForSeconds(float seconds) { seconds_ = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public abstract class CustomYieldInstruction : System.Collections.IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -135,15 +111,8 @@ namespace UnityEngine
 			}
 		}
 		internal static void Reset() { values_ = null; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static string GetString(string key, string def = "") { return Values.TryGetValue(key, out var v) ? v : def; }
 		public static void SetString(string key, string value) { Values[key] = value; Save(); }
-		public static int GetInt(string key, int def = 0) { return Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : def; }
-		public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
-		public static float GetFloat(string key, float def = 0) { return Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : def; }
-		public static void SetFloat(string key, float value) { SetString(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void Save()
 		{
 			var lines = new List<string>();
@@ -157,12 +126,8 @@ namespace UnityEngine
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-		public string url { get; private set; }
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 		public WWW(string url)
 		{
-			this.url = url;
 			var path = url.StartsWith("file://") ? url.Substring(7) : url;
 			if (File.Exists(path)) bytes = File.ReadAllBytes(path);
 			else { bytes = new byte[0]; error = "Couldn't open file " + path; }

@@ -4,38 +4,27 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> held_ = new HashSet<KeyCode>(), last_ = new HashSet<KeyCode>(), down_ = new HashSet<KeyCode>(), up_ = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> held_ = new HashSet<KeyCode>(), last_ = new HashSet<KeyCode>(), down_ = new HashSet<KeyCode>();
 		static readonly HashSet<string> buttons_ = new HashSet<string>();
 		static readonly Dictionary<string, float> axes_ = new Dictionary<string, float>();
 		static Touch[] touches_ = new Touch[0];
 
 		public static Vector3 mousePosition;
-		public static bool multiTouchEnabled = true;
-		public static bool anyKey { get { return held_.Count > 0; } }
 		public static bool GetKey(KeyCode k) { return held_.Contains(k); }
-		public static bool GetKeyDown(KeyCode k) { return down_.Contains(k); }
-		public static bool GetKeyUp(KeyCode k) { return up_.Contains(k); }
-		public static bool GetMouseButton(int b) { return held_.Contains(KeyCode.Mouse0 + b); }
 		public static bool GetMouseButtonDown(int b) { return down_.Contains(KeyCode.Mouse0 + b); }
-		public static bool GetMouseButtonUp(int b) { return up_.Contains(KeyCode.Mouse0 + b); }
 		public static bool GetButton(string name) { return buttons_.Contains(name); }
 		public static float GetAxis(string name) { return axes_.TryGetValue(name, out var v) ? v : 0f; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
 		public static int touchCount { get { return touches_.Length; } }
 		public static Touch[] touches { get { return touches_; } }
-		public static Touch GetTouch(int i) { return touches_[i]; }
 
 		// host side (not Unity API)
 		public static void SetKey(KeyCode k, bool down) { if (down) held_.Add(k); else held_.Remove(k); }
@@ -44,14 +33,13 @@ namespace UnityEngine
 		public static void SetTouches(params Touch[] touches) { touches_ = touches ?? new Touch[0]; }
 		internal static void BeginFrame()
 		{
-			down_.Clear(); up_.Clear();
+			down_.Clear();
 			foreach (var k in held_) if (!last_.Contains(k)) down_.Add(k);
-			foreach (var k in last_) if (!held_.Contains(k)) up_.Add(k);
 			last_.Clear(); last_.UnionWith(held_);
 		}
 		internal static void Reset()
 		{
-			held_.Clear(); last_.Clear(); down_.Clear(); up_.Clear(); buttons_.Clear(); axes_.Clear();
+			held_.Clear(); last_.Clear(); down_.Clear(); buttons_.Clear(); axes_.Clear();
 			touches_ = new Touch[0]; mousePosition = Vector3.zero;
 		}
 	}

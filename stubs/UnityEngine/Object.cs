@@ -29,7 +29,6 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static void Destroy(Object o) { World.Destroy(o); }
-		public static void Destroy(Object o, float t) { World.Destroy(o); }
 		public static void DestroyObject(Object o) { World.Destroy(o); }
 		public static void DestroyImmediate(Object o) { World.Destroy(o); World.FlushDestroyed(); }
 		public static void DontDestroyOnLoad(Object o)
@@ -38,7 +37,6 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.dont_destroy_ = true;
 		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)World.Instantiate(original, null); }
-		public static Object Instantiate(Object original) { return World.Instantiate(original, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			var o = World.Instantiate(original, null);
@@ -48,7 +46,6 @@ namespace UnityEngine
 		}
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)World.Instantiate(original, parent); }
 		public static T FindObjectOfType<T>() where T : Object { return World.Components().OfType<T>().FirstOrDefault(); }
-		public static Object FindObjectOfType(Type t) { return World.Components().FirstOrDefault(t.IsInstanceOfType); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return World.Components().OfType<T>().ToArray(); }
 	}
 
@@ -80,8 +77,6 @@ namespace UnityEngine
 		{
 			get { return !destroyed_ && !asset_ && active_self_ && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
-		public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -103,7 +98,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return components_.FirstOrDefault(c => !c.destroyed_ && type.IsInstanceOfType(c)); }
-		public Component GetComponent(string type) { return components_.FirstOrDefault(c => !c.destroyed_ && c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return components_.Where(c => !c.destroyed_).OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
@@ -140,11 +134,7 @@ namespace UnityEngine
 			return null;
 		}
 		public static GameObject FindWithTag(string tag) { return World.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return World.AllObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
 
-		public void SendMessage(string method) { foreach (var c in GetComponents<MonoBehaviour>()) World.Call(c, method); }
-		public void BroadcastMessage(string method) { foreach (var c in GetComponentsInChildren<MonoBehaviour>()) World.Call(c, method); }
 	}
 
 	public class Component : Object
@@ -154,15 +144,12 @@ namespace UnityEngine
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
-		public void SendMessage(string method) { gameObject.SendMessage(method); }
 	}
 
 	public class Behaviour : Component
@@ -189,18 +176,8 @@ namespace UnityEngine
 			var m = World.FindMethod(GetType(), method);
 			return m == null ? null : World.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), method);
 		}
-		public Coroutine StartCoroutine(string method, object arg)
-		{
-			var m = GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-			return World.StartCoroutine(this, (IEnumerator)m.Invoke(this, new[] { arg }), method);
-		}
 		public void StopCoroutine(string method) { World.StopCoroutines(this, c => c.method_ == method); }
-		public void StopCoroutine(IEnumerator routine) { World.StopCoroutines(this, c => c.routine_ == routine); }
-		public void StopCoroutine(Coroutine routine) { World.StopCoroutines(this, c => c == routine); }
 		public void StopAllCoroutines() { World.StopCoroutines(this, c => true); }
-		public void Invoke(string method, float time) { StartCoroutine(World.InvokeLater(this, method, time)); }
-		public void CancelInvoke() { World.StopCoroutines(this, c => c.method_ == "Invoke"); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class ScriptableObject : Object
@@ -245,7 +222,6 @@ namespace UnityEngine
 		public Transform root { get { var t = this; while (t.parent_ != null) t = t.parent_; return t; } }
 		public int childCount { get { return children_.Count; } }
 		public Transform GetChild(int i) { return children_[i]; }
-		public int GetSiblingIndex() { return parent_ == null ? 0 : parent_.children_.IndexOf(this); }
 		public void SetAsFirstSibling() { if (parent_ != null) { parent_.children_.Remove(this); parent_.children_.Insert(0, this); } }
 		public void SetAsLastSibling() { if (parent_ != null) { parent_.children_.Remove(this); parent_.children_.Add(this); } }
 		public IEnumerator GetEnumerator() { return children_.ToList().GetEnumerator(); }
@@ -260,7 +236,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string path) { return Find(path); }
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parent_) if (t == p) return true; return false; }
 
 		public Vector3 localPosition { get { return local_position_; } set { local_position_ = value; } }
 		public Quaternion localRotation { get { return local_rotation_; } set { local_rotation_ = value; } }
@@ -285,23 +260,11 @@ namespace UnityEngine
 			var s = lossyScale;
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 		public void Rotate(Vector3 euler) { local_rotation_ = local_rotation_ * Quaternion.Euler(euler); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 v) { position = position + rotation * v; }
-		public void LookAt(Transform t) { LookAt(t.position); }
-		public void LookAt(Vector3 p) { var d = p - position; if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string h) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
 	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
 	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Resources, assets (TextAsset, AudioClip, Sprite, Texture2D) and SceneManagement.
+// Stand-in for Unity's Resources, assets (TextAsset, AudioClip, Sprite) and SceneManagement.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,23 +9,17 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public byte[] bytes { get; internal set; }
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 	}
 	public class AudioClip : Object
 	{
 		public float length { get; internal set; }
-		public int frequency { get; internal set; } = 44100;
-		public int channels { get; internal set; } = 1;
-		public int samples { get { return (int)(length * frequency); } }
 		public static AudioClip Create(string name, float length) { return new AudioClip { name = name, length = length }; }
 		internal static AudioClip FromWav(string name, byte[] b)
 		{
 			var clip = new AudioClip { name = name };
 			if (b.Length >= 44)
 			{
-				int rate = BitConverter.ToInt32(b, 24), byteRate = BitConverter.ToInt32(b, 28);
-				clip.channels = BitConverter.ToInt16(b, 22);
-				clip.frequency = rate;
+				int byteRate = BitConverter.ToInt32(b, 28);
 				int pos = 12, dataLen = b.Length - 44;
 				while (pos + 8 <= b.Length)
 				{
@@ -38,12 +32,9 @@ namespace UnityEngine
 			return clip;
 		}
 	}
-	public class Texture : Object { public int width, height; }
-	public class Texture2D : Texture { public Texture2D() { } public Texture2D(int w, int h) { width = w; height = h; } }
-	public class RenderTexture : Texture { }
-	public class Sprite : Object { public Texture2D texture { get; internal set; } }
-	public class Material : Object { public Color color = Color.white; public Texture mainTexture; }
-	public class Mesh : Object { public Vector3[] vertices = new Vector3[0]; public Color32[] colors32 = new Color32[0]; public Color[] colors = new Color[0]; }
+	public class RenderTexture : Object { }
+	public class Sprite : Object { }
+	public class Material : Object { public Color color = Color.white; }
 
 	public static class Resources
 	{
@@ -78,8 +69,7 @@ namespace UnityEngine
 				return type == typeof(Component) || !typeof(Component).IsAssignableFrom(type) ? go : ((GameObject)go).GetComponent(type);
 			}
 			if (ext == ".wav" && type.IsAssignableFrom(typeof(AudioClip))) return AudioClip.FromWav(name, File.ReadAllBytes(full));
-			if (ext == ".png" && type.IsAssignableFrom(typeof(Sprite))) return new Sprite { name = name, texture = new Texture2D { name = name } };
-			if (ext == ".png" && type.IsAssignableFrom(typeof(Texture2D))) return new Texture2D { name = name };
+			if (ext == ".png" && type.IsAssignableFrom(typeof(Sprite))) return new Sprite { name = name };
 			if (type.IsAssignableFrom(typeof(TextAsset)) && ext != ".wav" && ext != ".png") return new TextAsset { name = name, bytes = File.ReadAllBytes(full) };
 			return null;
 		}
@@ -87,16 +77,15 @@ namespace UnityEngine
 		public static void UnloadAsset(Object o) { }
 	}
 
-	public class AsyncOperation : YieldInstruction { public bool isDone { get { return true; } } public float progress { get { return 1f; } } }
+	public class AsyncOperation : YieldInstruction { }
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public bool IsValid() { return name != null; }
 	}
 	public static class SceneManager
 	{
@@ -104,8 +93,6 @@ namespace UnityEngine.SceneManagement
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 		public static Scene GetActiveScene() { return active_; }
 		public static void LoadScene(string name) { World.LoadScene(name); }
-		public static void LoadScene(string name, LoadSceneMode mode) { World.LoadScene(name); }
-		public static AsyncOperation LoadSceneAsync(string name) { World.LoadScene(name); return new AsyncOperation(); }
 		/// <summary>Host side: names the scene that is active without loading anything.</summary>
 		public static void SetActive(string name) { active_ = new Scene { name = name }; }
 		internal static void RaiseLoaded() { sceneLoaded?.Invoke(active_, LoadSceneMode.Single); }

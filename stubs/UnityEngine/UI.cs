@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 	/// <summary>A call wired in the scene file (not Unity API). Its target is a serialized reference, so the copy an
 	/// Instantiate makes calls into the clone when the target lies inside the cloned tree, as in Unity.</summary>
 	[Serializable]
@@ -28,48 +26,22 @@ namespace UnityEngine.Events
 	{
 		internal readonly List<PersistentCall> persistent_ = new List<PersistentCall>();
 		internal void AddPersistent(PersistentCall call) { persistent_.Add(call); }
-		public void RemoveAllListeners() { ClearListeners(); }
-		protected abstract void ClearListeners();
 	}
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		readonly List<UnityAction> calls_ = new List<UnityAction>();
-		public void AddListener(UnityAction a) { calls_.Add(a); }
-		public void RemoveListener(UnityAction a) { calls_.Remove(a); }
-		protected override void ClearListeners() { calls_.Clear(); }
-		public void Invoke()
-		{
-			foreach (var p in persistent_.ToArray()) p.Invoke(null);
-			foreach (var c in calls_.ToArray()) c();
-		}
+		public void Invoke() { foreach (var p in persistent_.ToArray()) p.Invoke(null); }
 	}
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		readonly List<UnityAction<T0>> calls_ = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> a) { calls_.Add(a); }
-		public void RemoveListener(UnityAction<T0> a) { calls_.Remove(a); }
-		protected override void ClearListeners() { calls_.Clear(); }
-		public void Invoke(T0 arg)
-		{
-			foreach (var p in persistent_.ToArray()) p.Invoke(arg);
-			foreach (var c in calls_.ToArray()) c(arg);
-		}
+		public void Invoke(T0 arg) { foreach (var p in persistent_.ToArray()) p.Invoke(arg); }
 	}
 }
 
 namespace UnityEngine
 {
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-	public class Canvas : Behaviour
-	{
-		public Camera worldCamera;
-		public RenderMode renderMode;
-		public int sortingOrder;
-	}
-	public class CanvasGroup : Behaviour { public float alpha = 1f; public bool interactable = true; public bool blocksRaycasts = true; }
-	public class RectTransform : Transform { public Vector2 anchoredPosition; public Vector2 sizeDelta; }
+	public class Canvas : Behaviour { public Camera worldCamera; }
 }
 
 namespace UnityEngine.UI
@@ -84,20 +56,15 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
 	}
-	public class RawImage : Graphic { public Texture texture; }
 	public class Text : Graphic
 	{
 		[SerializeField] string text_ = "";
 		public string text { get { return text_; } set { text_ = value; } }
-		public int fontSize = 14;
 	}
 	public class Selectable : MonoBehaviour
 	{
 		public bool interactable = true;
-		public Graphic targetGraphic;
-		public bool IsInteractable() { return interactable; }
 	}
 	public class Button : Selectable
 	{
@@ -130,6 +97,4 @@ namespace UnityEngine.UI
 			}
 		}
 	}
-	public class Toggle : Selectable { public bool isOn; }
-	public class ScrollRect : MonoBehaviour { public Vector2 normalizedPosition; public RectTransform content; }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner_;
-		internal IEnumerator routine_;
 		internal string method_;
 		internal Stack<IEnumerator> stack_ = new Stack<IEnumerator>();
 		internal object wait_;
@@ -57,7 +56,6 @@ namespace UnityEngine
 			Resources.Reset();
 			PlayerPrefs.Reset();
 			AudioSource.all_.Clear();
-			Application.Reset();
 			foreach (var a in resetters_) a();
 		}
 		static readonly List<Action> resetters_ = new List<Action>();
@@ -222,7 +220,7 @@ namespace UnityEngine
 		// ---- coroutines ----
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
 		{
-			var co = new Coroutine { owner_ = owner, routine_ = routine, method_ = method };
+			var co = new Coroutine { owner_ = owner, method_ = method };
 			if (routine == null) { co.done_ = true; return co; }
 			co.stack_.Push(routine);
 			coroutines_.Add(co);
@@ -268,11 +266,6 @@ namespace UnityEngine
 				return;
 			}
 			co.done_ = true;
-		}
-		internal static IEnumerator InvokeLater(MonoBehaviour o, string method, float t)
-		{
-			yield return new WaitForSeconds(t);
-			Call(o, method);
 		}
 
 		// ---- cloning ----
