@@ -11,8 +11,8 @@ using UnityEngine.SocialPlatforms;
 namespace GooglePlayGames.BasicApi.SavedGame
 {
 	public enum SavedGameRequestStatus { Success = 1, TimeoutError = -1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
-	public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
-	public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
+	public enum DataSource { ReadNetworkOnly }
+	public enum ConflictResolutionStrategy { UseLongestPlaytime }
 
 	public interface ISavedGameMetadata
 	{

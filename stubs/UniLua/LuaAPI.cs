@@ -9,7 +9,6 @@ namespace UniLua
 		LUA_TNONE = -1,
 		LUA_TNIL = 0,
 		LUA_TBOOLEAN = 1,
-		LUA_TLIGHTUSERDATA = 2,
 		LUA_TNUMBER = 3,
 		LUA_TSTRING = 4,
 		LUA_TTABLE = 5,
@@ -21,12 +20,8 @@ namespace UniLua
 	public enum ThreadStatus
 	{
 		LUA_OK = 0,
-		LUA_YIELD = 1,
 		LUA_ERRRUN = 2,
 		LUA_ERRSYNTAX = 3,
-		LUA_ERRMEM = 4,
-		LUA_ERRGCMM = 5,
-		LUA_ERRERR = 6,
 		LUA_ERRFILE = 7,
 	}
 

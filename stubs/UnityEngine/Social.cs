@@ -47,7 +47,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface IAchievement
 	{
 		string id { get; }
-		double percentCompleted { get; }
 		bool completed { get; }
 	}
 
@@ -107,7 +106,7 @@ namespace UnityEngine.SocialPlatforms
 		public void LoadAchievements(Action<IAchievement[]> callback)
 		{
 			IAchievement[] list = authenticated_ && Online
-				? achievements_.Select(kv => (IAchievement)new Achievement(kv.Key, kv.Value)).ToArray() : new IAchievement[0];
+				? achievements_.Select(kv => (IAchievement)new Achievement(kv.Key, kv.Value >= 100.0)).ToArray() : new IAchievement[0];
 			Log("loaded " + list.Length + " achievements");
 			Answer(() => callback(list));
 		}
@@ -126,10 +125,9 @@ namespace UnityEngine.SocialPlatforms
 
 		sealed class Achievement : IAchievement
 		{
-			public Achievement(string id, double percent) { this.id = id; percentCompleted = percent; }
+			public Achievement(string id, bool completed) { this.id = id; this.completed = completed; }
 			public string id { get; }
-			public double percentCompleted { get; }
-			public bool completed { get { return percentCompleted >= 100.0; } }
+			public bool completed { get; }
 		}
 	}
 }
@@ -140,13 +138,12 @@ namespace UnityEngine.SocialPlatforms.GameCenter
 	public class GameCenterPlatform : SignInService
 	{
 		internal static GameCenterPlatform game_center_ = new GameCenterPlatform();
-		static bool show_completion_banner_;
-		static GameCenterPlatform() { World.OnReset(() => { game_center_ = new GameCenterPlatform(); show_completion_banner_ = false; }); }
+		static GameCenterPlatform() { World.OnReset(() => game_center_ = new GameCenterPlatform()); }
 
 		GameCenterPlatform() : base("Game Center") { }
 
-		/// <summary>Whether iOS would show its banner when an achievement completes; nothing is drawn here.</summary>
-		public static void ShowDefaultAchievementCompletionBanner(bool value) { show_completion_banner_ = value; }
+		/// <summary>Whether iOS would show its banner when an achievement completes; nothing is drawn here, so nothing to keep.</summary>
+		public static void ShowDefaultAchievementCompletionBanner(bool value) { }
 
 		/// <summary>Clears the player's Game Center achievements; fails unless signed in to Game Center and online.</summary>
 		public static void ResetAllAchievements(Action<bool> callback) { game_center_.ResetAll(callback); }

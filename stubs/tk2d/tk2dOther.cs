@@ -17,8 +17,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	public string defaultClip = "";
 	string playing_;
 
-	public void Play() { Play(defaultClip); }
-	public void Play(string name) { playing_ = name ?? ""; }
+	public void Play() { playing_ = defaultClip ?? ""; }
 	public void Stop() { playing_ = null; }
 	public bool IsPlaying(string name) { return playing_ != null && playing_ == name; }
 }
