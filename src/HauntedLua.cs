@@ -41,9 +41,7 @@ public class HauntedLua
 	}
 
 	/// <summary>
-	/// The script-facing classes that no Require names are bound here, before the entry script runs, each with
-	/// <c>lua_.Bind("LuaName", typeof(TheClass))</c> as its class joins the build: VitaButtonInputForLua,
-	/// Haunted.SystemDataForLua (with its FlagsForLua), SystemForLua, AudioSystemForLua.
+	/// The script-facing classes that no Require names, bound before the entry script runs.
 	/// </summary>
 	private void BindScriptClasses()
 	{

@@ -14,7 +14,6 @@ public class SaveLoadController
 
 	static SaveLoadController	instance_;
 
-	private bool			busy_;
 	private bool			success_last_data_load_;
 
 	public static SaveLoadController Instance()
@@ -26,7 +25,6 @@ public class SaveLoadController
 	/*! ゲームデータのロード: 空のスロットや読めないデータは失敗 */
 	public void CallLoadForGameData( int slot )
 	{
-		busy_						= true;
 		success_last_data_load_		= false;
 		SavedGames saved_games		= SavedGames.Instance();
 		saved_games.SavedGameLoadList( slot );
@@ -46,12 +44,12 @@ public class SaveLoadController
 				Debug.LogError( "SaveLoadController: cannot read the data in slot " + slot + ": " + e.Message );
 			}
 		}
-		busy_	= false;
 	}
 
+	/*! ロード中: ロードはその場で終わるので常に false */
 	public bool IsBusy()
 	{
-		return busy_;
+		return false;
 	}
 
 	public bool IsSuccessLastDataLoad()

@@ -5,15 +5,14 @@ using UnityEngine;
 /// <summary>
 /// Saving for the scripts and the save screens: the game data into a slot, the system data into
 /// SaveLoadController.kSystemDataSlot. The slot parameters set through SaveLoadController before
-/// each save are written beside it. Saves are written at once; IsSaving is true only during one.
+/// each save are written beside it. Saves are written at once, so none is ever still going.
 /// </summary>
 public class SystemForLua
 {
-	static bool		saving_;
-
+	/*! セーブ中: セーブはその場で終わるので常に false */
 	public static bool IsSaving()
 	{
-		return saving_;
+		return false;
 	}
 
 	/*! ゲームデータのセーブ: list が false なら自動セーブ (再開用スロット) として */
@@ -32,7 +31,6 @@ public class SystemForLua
 
 	static void Save( Func<bool> write )
 	{
-		saving_	= true;
 		try
 		{
 			write();
@@ -40,10 +38,6 @@ public class SystemForLua
 		catch( System.IO.IOException e )
 		{
 			Debug.LogError( "SystemForLua: save failed: " + e.Message );
-		}
-		finally
-		{
-			saving_	= false;
 		}
 	}
 }

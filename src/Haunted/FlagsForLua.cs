@@ -15,19 +15,9 @@ namespace Haunted
 			flags_	= flags;
 		}
 
-		public bool Get( int index )
-		{
-			return flags_[index];
-		}
-
 		public void Set( int index , bool value )
 		{
 			flags_[index]	= value;
-		}
-
-		public int GetCount()
-		{
-			return flags_.count;
 		}
 	}
 }
