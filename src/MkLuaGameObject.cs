@@ -14,7 +14,6 @@ public class MkLuaGameObject
 	}
 
 	public string GetName() { return game_object_.name; }
-	public void SetActive(bool active) { game_object_.SetActive(active); }
 
 	public static implicit operator GameObject(MkLuaGameObject obj)
 	{

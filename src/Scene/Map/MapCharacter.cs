@@ -49,9 +49,6 @@ public class MapCharacter : MonoBehaviour {
 	private bool binding_move_ = false;
 	public bool binding_move { get { return binding_move_; } set { binding_move_ = value; } }
 
-	private int face_ = 0;
-	public int face { get { return face_; } }
-
 	private Color model_color_ = Color.white;
 
 	protected virtual void Awake() {
@@ -75,7 +72,6 @@ public class MapCharacter : MonoBehaviour {
 
 	/// <summary>The face index goes to the motion animator's "face" parameter.</summary>
 	protected void SetFace( int index ) {
-		face_ = index;
 		if( animator_ ) animator_.SetInteger( "face", index );
 	}
 

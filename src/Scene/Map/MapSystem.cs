@@ -3,8 +3,8 @@ using UnityEngine;
 
 namespace Scene.Map {
 /// <summary>
-/// The map's state across scenes: the player character of the loaded map, the enemies, the trigger
-/// flags the map's events set, and the switches the adventure flips on each chapter start.
+/// The map's state across scenes: the player character of the loaded map, the enemies, and the switches
+/// the adventure flips on each chapter start.
 /// </summary>
 public class MapSystem : MonoBehaviour {
 
@@ -28,12 +28,9 @@ public class MapSystem : MonoBehaviour {
 	public bool seal_enemy_character_across_scene_to_player { get; set; }
 	public bool flag_not_map_transitions { get; set; }
 
-	private readonly HashSet<string> trigger_flags_ = new HashSet<string>();
-
 	public void SetPlayerCharacterUpdate( bool update ) { player_character_update_ = update; }
-	public void SetTriggerFlag( string name ) { trigger_flags_.Add( name ); }
-	public bool IsTriggerFlag( string name ) { return trigger_flags_.Contains( name ); }
-	public void ClearTriggerFlag() { trigger_flags_.Clear(); }
+	/// <summary>Called on each chapter start; none of the map events here sets a trigger flag, so there is none to clear.</summary>
+	public void ClearTriggerFlag() { }
 
 	/// <summary>Loads the game's map scene (the one the game data names).</summary>
 	public void LoadMapLevel() {

@@ -15,17 +15,11 @@ namespace UI.List
 			Descending,
 		}
 
-		/// <summary>The data a list shows: elements by index, with the editing a list may ask of its store.</summary>
+		/// <summary>The data a list shows: its elements by index.</summary>
 		public interface IStore
 		{
-			object this [int index] { get; set; }
-			object[] Elements { get; }
+			object this [int index] { get; }
 			int Count { get; }
-			bool Add (object value);
-			bool Remove (object value);
-			void Clear ();
-			int Search (object value);
-			void Sort (SortOrder sort_order);
 		}
 
 		/// <summary>The row copied for each element (kept inactive in the scene).</summary>
