@@ -6,11 +6,10 @@ namespace Scene.BonusMenu
 
     /// <summary>
     /// A vertical list of text rows, each a copy of the item prefab placed directly under ListBox, so a
-    /// row's sibling index is its list index (the rows' tap handlers rely on that). The rows and their
-    /// texts are kept in one order: a move swaps two rows, an appended row goes to the front, a removed
-    /// one leaves at once. One row is selected; while the list is selecting, that row is coloured as
-    /// the cursor. ListBox scrolls so the selected row stays among the rows in view, and the scroll bar
-    /// follows it.
+    /// row's sibling index is its list index (the rows' tap handlers rely on that). A move swaps two
+    /// rows, an appended row goes to the front, a removed one leaves at once. One row is selected; while
+    /// the list is selecting, that row is coloured as the cursor. ListBox scrolls so the selected row
+    /// stays among the rows in view, and the scroll bar follows it.
     /// </summary>
     public class ListManager
     {
@@ -26,7 +25,6 @@ namespace Scene.BonusMenu
         private static readonly Color MoveColor = new Color(0.4f, 0.8f, 1f);
 
         private readonly List<Transform> _items = new List<Transform>();
-        private readonly List<string> _contentTexts = new List<string>();
         private Transform _listBox;
         private Vector3 _listBoxHome;
         private ScrollBarManager _scrollBarManager;
@@ -71,15 +69,16 @@ namespace Scene.BonusMenu
             get { return _selectedIndex; }
         }
 
-        /// <summary>The selected text's index; rows and texts share one order, so it is the row's.</summary>
+        /// <summary>The selected text's index: each row shows its own text, so it is the row's.</summary>
         public int SelectedContentTextIndex
         {
             get { return _selectedIndex; }
         }
 
+        /// <summary>The selected row's text.</summary>
         public string GetSelectedContentText
         {
-            get { return _contentTexts[_selectedIndex]; }
+            get { return RowText(_items[_selectedIndex]); }
         }
 
         /// <summary>The selected row; null when the list is empty.</summary>
@@ -93,16 +92,6 @@ namespace Scene.BonusMenu
             get { return _items.Count; }
         }
 
-        internal int TopIndex
-        {
-            get { return _topIndex; }
-        }
-
-        internal int LinesInViewCount
-        {
-            get { return LinesInView; }
-        }
-
         /// <summary>Adds a row for each text, in order, after the rows already there.</summary>
         public void Create(string[] contentTexts)
         {
@@ -111,11 +100,9 @@ namespace Scene.BonusMenu
                 Transform row = Object.Instantiate(Item, ListBox);
                 foreach (tk2dTextMesh mesh in row.GetComponentsInChildren<tk2dTextMesh>(true))
                 {
-                    mesh.text = text;
-                    mesh.Commit();
+                    mesh.SetText(text);
                 }
                 _items.Add(row);
-                _contentTexts.Add(text);
             }
             Refresh();
         }
@@ -191,10 +178,8 @@ namespace Scene.BonusMenu
         {
             Transform row = Object.Instantiate(newChild, ListBox);
             row.SetAsFirstSibling();
-            tk2dTextMesh mesh = row.GetComponentInChildren<tk2dTextMesh>(true);
             if (_items.Count > 0) _selectedIndex++;
             _items.Insert(0, row);
-            _contentTexts.Insert(0, mesh != null ? mesh.text : string.Empty);
             Refresh();
         }
 
@@ -204,7 +189,6 @@ namespace Scene.BonusMenu
             if (_selectedIndex >= _items.Count) return;
             DestroyRow(_items[_selectedIndex]);
             _items.RemoveAt(_selectedIndex);
-            _contentTexts.RemoveAt(_selectedIndex);
             _selectedIndex = Mathf.Clamp(_selectedIndex, 0, Mathf.Max(0, _items.Count - 1));
             _isColorMove = false;
             Refresh();
@@ -214,7 +198,6 @@ namespace Scene.BonusMenu
         {
             foreach (Transform row in _items) DestroyRow(row);
             _items.Clear();
-            _contentTexts.Clear();
             _selectedIndex = 0;
             _isColorMove = false;
             Refresh();
@@ -254,9 +237,6 @@ namespace Scene.BonusMenu
             Transform row = _items[a];
             _items[a] = _items[b];
             _items[b] = row;
-            string text = _contentTexts[a];
-            _contentTexts[a] = _contentTexts[b];
-            _contentTexts[b] = text;
         }
 
         /// <summary>Lays the rows out in order, colours them and keeps the selected one in view.</summary>
@@ -283,7 +263,18 @@ namespace Scene.BonusMenu
         private void PlaceListBox()
         {
             if (ListBox != null) ListBox.localPosition = _listBoxHome + new Vector3(0f, ItemHeight * _topIndex, 0f);
-            ScrollBarManager.UpdateScrollBar();
+            // The bar's size from the number of rows against the rows in view, its place from the first row in view.
+            UIScrollBar bar = ScrollBar == null ? null : ScrollBar.GetComponentInChildren<UIScrollBar>(true);
+            if (bar == null) return;
+            bar.ResizeScrollBar(_items.Count, LinesInView);
+            bar.ScrollToPosition(_topIndex);
+        }
+
+        /// <summary>The text a row shows: that of its first text mesh, empty when it has none.</summary>
+        private static string RowText(Transform row)
+        {
+            tk2dTextMesh mesh = row.GetComponentInChildren<tk2dTextMesh>(true);
+            return mesh != null ? mesh.text : string.Empty;
         }
 
         private static void DestroyRow(Transform row)
@@ -325,9 +316,8 @@ namespace Scene.BonusMenu
     }
 
     /// <summary>
-    /// Keeps a list's UIScrollBar (on the list's ScrollBar object, if it has one) in step with the list:
-    /// the bar's size from the number of rows against the rows in view, its place from the first row in
-    /// view.
+    /// A list's UIScrollBar (on the list's ScrollBar object, if it has one), which the list keeps in step
+    /// with itself.
     /// </summary>
     public class ScrollBarManager
     {
@@ -338,23 +328,10 @@ namespace Scene.BonusMenu
             _list = list;
         }
 
-        private UIScrollBar Bar
-        {
-            get { return _list.ScrollBar == null ? null : _list.ScrollBar.GetComponentInChildren<UIScrollBar>(true); }
-        }
-
         /// <summary>Back to the top of the list, with the bar sized for the rows it has now.</summary>
         public void ResetScrollBar()
         {
             _list.ScrollToTop();
-        }
-
-        internal void UpdateScrollBar()
-        {
-            UIScrollBar bar = Bar;
-            if (bar == null) return;
-            bar.ResizeScrollBar(_list.GetItemListCount, _list.LinesInViewCount);
-            bar.ScrollToPosition(_list.TopIndex);
         }
     }
 }

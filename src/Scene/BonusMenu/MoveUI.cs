@@ -9,8 +9,8 @@ namespace Scene.BonusMenu
     public class MoveUI : MonoBehaviour
     {
         /// <summary>Where the screen waits off-screen, from its place (local units).</summary>
-        public Vector3 slideOffset = new Vector3(0f, 544f, 0f);
-        public float slideTime = 0.4f;
+        private static readonly Vector3 SlideOffset = new Vector3(0f, 544f, 0f);
+        private const float SlideTime = 0.4f;
 
         private Vector3 _home;
         private bool _hasHome;
@@ -39,7 +39,7 @@ namespace Scene.BonusMenu
         /// </summary>
         public void SlideIn(Action done = null)
         {
-            transform.localPosition = Home + slideOffset;
+            transform.localPosition = Home + SlideOffset;
             Slide(Home, done);
         }
 
@@ -49,7 +49,7 @@ namespace Scene.BonusMenu
         /// </summary>
         public void SlideOut(Action done, bool returnHome = true)
         {
-            Slide(Home + slideOffset, () =>
+            Slide(Home + SlideOffset, () =>
             {
                 if (returnHome)
                 {
@@ -67,7 +67,7 @@ namespace Scene.BonusMenu
             Vector3 target = transform.parent == null ? localTarget : transform.parent.TransformPoint(localTarget);
             iTween.MoveTo(gameObject, iTween.Hash(
                 "position", target,
-                "time", slideTime,
+                "time", SlideTime,
                 "easetype", iTween.EaseType.easeOutCubic,
                 "oncomplete", (Action)(() =>
                 {
