@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using AdventureSystem = Adventure.AdventureSystem;
 using Scene.Map;
-using TaldaDor.MkGo.Lua;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -18,22 +17,6 @@ public class AdventureTests : WorldTest
 		adv.script_start_event += () => events.Add("start");
 		adv.script_end_event += () => events.Add("end");
 		return adv;
-	}
-
-	/// <summary>Runs a Lua chunk with the object as global c; returns what the chunk returns, as a string.</summary>
-	static string Lua(string code, object c = null)
-	{
-		var L = HauntedLua.Instance().lua.state;
-		int top = L.GetTop();
-		MkLua.PushInstance(L, c);
-		L.SetGlobal("c");
-		L.GetGlobal("load");
-		L.PushString(code);
-		L.PCall(1, 1, 0);
-		L.PCall(0, 1, 0);
-		var r = L.ToString(-1);
-		L.SetTop(top);
-		return r;
 	}
 
 	[Fact]
@@ -189,7 +172,7 @@ public class AdventureTests : WorldTest
 		var cache = Application.temporaryCachePath + "/moviecache.mp4";
 		Assert.Equal(File.ReadAllBytes(Application.streamingAssetsPath + "/Movies/op.mp4"), File.ReadAllBytes(cache));
 		Assert.Contains("PlayFullScreenMovie " + cache, World.Log);
-		LoadScene("AdventureMovie.json");
+		LoadScene("PlayMovie.json");
 		Frames(3);
 		Assert.Equal(FadeQuad.State.kFadein, fade.state);
 		Assert.True(World.StepUntil(() => fade.state == FadeQuad.State.kFadeout, 60));
@@ -197,11 +180,11 @@ public class AdventureTests : WorldTest
 
 		Common.Instance().game_data.map_scene_name = "AdventureMap";
 		PlayMovieMain.SetupToMapForLua("op", false, false);
-		LoadScene("AdventureMovie.json");
+		LoadScene("PlayMovie.json");
 		Assert.True(World.StepUntil(() => Find("Player") != null, 240));
 	}
 
-	static string Sprite(string name) { return Find("VirtualInputs/" + name).GetComponent<Image>().sprite.name; }
+	static string PadSprite(string name) { return Find("VirtualInputs/" + name).GetComponent<Image>().sprite.name; }
 
 	[Fact]
 	public void PadFollowsTheLetterboxSwapsSpritesHidesTheCircleAndTheTapButtonPushesCircle()
@@ -212,14 +195,14 @@ public class AdventureTests : WorldTest
 		LetterBoxScreen.Instance();
 		Frames(20);
 		Assert.Equal(Color.white, Find("VirtualInputs/Stick").GetComponent<Image>().color);
-		Assert.Equal("FlashLightOn|InfBatteryOff", Sprite("FlashLight") + "|" + Sprite("InfBattery"));
+		Assert.Equal("FlashLightOn|InfBatteryOff", PadSprite("FlashLight") + "|" + PadSprite("InfBattery"));
 		map.player_character_update = false;
 		Frames(20);
 		Assert.Null(Find("VirtualInputs"));
 		map.player_character.infiniteBattery = true;
 		map.player_character_update = true;
 		Frames(2);
-		Assert.Equal("InfBatteryOn", Sprite("InfBattery"));
+		Assert.Equal("InfBatteryOn", PadSprite("InfBattery"));
 		var bars = World.AllObjects().First(g => g.name == "BarsOn");
 		bars.SetActive(true);
 		Frames(20);

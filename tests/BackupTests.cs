@@ -13,17 +13,9 @@ public class BackupTests : WorldTest
 
 	static string Message() { return Find(Dialog + "/Canvas/Message").GetComponent<UnityEngine.UI.Text>().text; }
 	static void Click(string button) { Assert.True(Find(Dialog + "/Canvas/" + button).GetComponent<UnityEngine.UI.Button>().Click()); }
-	static void Tap(string path)
-	{
-		Frames(1);
-		var b = Find(path).GetComponent<tk2dButton>();
-		b.SimulateDown();
-		Frames(1);
-		b.SimulateUp();
-		Frames(1);
-	}
 	static void Open(string button, string message)
 	{
+		Frames(1);
 		Tap("Backup/" + button);
 		Frames(40);
 		Assert.Equal(message, Message());
@@ -36,7 +28,7 @@ public class BackupTests : WorldTest
 	[Fact]
 	public void BackupSendsTheSaveFolderAndALaterRestoreBringsItBackThenOkQuits()
 	{
-		LoadScene("Backup.json");
+		LoadScene("OptionMenu.json");
 		SavedGames.Instance().SavedGameSaveList(new byte[] { 1 }, 1);
 		Open("BackupButton", "Back up data to GPGS?");
 		Press(KeyCode.Mouse0);
@@ -67,7 +59,7 @@ public class BackupTests : WorldTest
 	[InlineData(true, "Restore canceled because backup data on GPGS server is corrupted.")]
 	public void NoClosesTheDialogAndARestoreWithNoReadableBackupSaysSoKeepingTheSaves(bool corrupt, string message)
 	{
-		LoadScene("Backup.json");
+		LoadScene("OptionMenu.json");
 		SavedGames.Instance().SavedGameSaveList(new byte[] { 7 }, 1);
 		if (corrupt)
 		{
@@ -91,7 +83,7 @@ public class BackupTests : WorldTest
 	public void OfflineTheDialogOpensOnTheFailureMessage()
 	{
 		Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
-		LoadScene("Backup.json");
+		LoadScene("OptionMenu.json");
 		Open("RestoreButton", "Failed to access GPGS server. Please check your GPGS settings.");
 		Assert.True(Find(Dialog + "/Canvas/Yes") == null && Find(Dialog + "/Canvas/OK") != null);
 	}
@@ -99,7 +91,7 @@ public class BackupTests : WorldTest
 	[Fact]
 	public void WithNoAnswerFromTheServerTheBackupFailsAfter20Seconds()
 	{
-		LoadScene("Backup.json");
+		LoadScene("OptionMenu.json");
 		Open("BackupButton", "Back up data to GPGS?");
 		SavedGameStore.ServerSilent = true;
 		Click("Yes");
@@ -160,7 +152,7 @@ public class BackupTests : WorldTest
 	[Fact]
 	public void TheAchievementsButtonOpensTheAchievementsAtMostOnceIn3Seconds()
 	{
-		LoadScene("Backup.json");
+		LoadScene("OptionMenu.json");
 		Start();
 		Func<int> shown = () => World.Log.Count(l => l == "Play Games: achievements UI shown");
 		Tap("btnAchievementList");

@@ -7,8 +7,6 @@ using K = UnityEngine.KeyCode;
 /// <summary>The BGM list (Scenes/BgmList.json) and the binaural voices (BgmVoice.json).</summary>
 public class BgmListTests : WorldTest
 {
-	static string Sprite(string path) { return Find(path).GetComponent<tk2dSprite>().GetCurrentSpriteDef().name; }
-	static string Text(string path) { return Find(path).GetComponent<tk2dTextMesh>().CommittedText; }
 	static string Playing() { var s = AudioSystem.Instance().GetComponents<AudioSource>().FirstOrDefault(a => a.isPlaying); return s == null ? null : s.clip.name; }
 	static bool Cd() { return Find("M/CD").GetComponent<tk2dSpriteAnimator>().IsPlaying("CDPlaying"); }
 	static string Now() { return Playing() + " " + Text("M/Title"); }

@@ -7,18 +7,8 @@ using Xunit;
 /// <summary>The bonus menu, album, cast messages and basic knowledge rows, on tests/Scenes/Bonus*.json and Album.json.</summary>
 public class BonusTests : WorldTest
 {
-	static string Sprite(string path) { return Find(path).GetComponent<tk2dSprite>().GetCurrentSpriteDef().name; }
-	static string Text(string path) { return Find(path).GetComponent<tk2dTextMesh>().CommittedText; }
 	static bool Playing(string clip) { return Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && s.clip != null && s.clip.name == clip); }
 	static bool Until(System.Func<bool> c, int frames = 200) { return World.StepUntil(c, frames); }
-	static void Tap(string path)
-	{
-		var b = Find(path).GetComponent<tk2dButton>();
-		b.SimulateDown();
-		Frames(1);
-		b.SimulateUp();
-		Frames(1);
-	}
 	/// <summary>A touch moving dx to the side (0: a tap), without the mouse button the host's touch also holds.</summary>
 	static void Flick(float dx)
 	{
@@ -73,8 +63,7 @@ public class BonusTests : WorldTest
 	[Fact]
 	public void BasicKnowledgeRowTapSelectsThenPushesCircle()
 	{
-		var prefab = (GameObject)Resources.LoadFile(Scenes + "/BonusKnowledge.json", typeof(GameObject));
-		var list = Object.Instantiate(prefab).GetComponent<BasicKnowledge>();
+		var list = Instantiate("BonusKnowledge.json").GetComponent<BasicKnowledge>();
 		Frames(1);
 		var row = Find("Rows/Row1").GetComponent<tk2dButton>();
 		for (int tap = 0; tap < 2; tap++)

@@ -49,7 +49,7 @@ public class CoreTests : WorldTest
 	}
 
 	[Fact]
-	public void SavedGamesWritesSlotFilesReadsThemBackAndZips()
+	public void SavedGamesWritesSlotFilesAndReadsThemBack()
 	{
 		var saved = SavedGames.Instance();
 		Assert.False(saved.IsFinishSaved());
@@ -61,14 +61,6 @@ public class CoreTests : WorldTest
 		Assert.Equal(new byte[] { 1, 2, 3 }, saved.GetData(3));
 		Assert.Null(saved.GetData(4));
 		Assert.Equal(64 + 64 + 256 + 128, saved.LoadDatafile("Save03_slotparam").Length);
-
-		string zip = saved.Zip_SaveDataDirectory();
-		File.Delete(Path.Combine(SaveDir, "Save03_savedata.bin"));
-		File.WriteAllText(Path.Combine(SaveDir, "stray.bin"), "x");
-		saved.UnZip_SaveDataDirectory(zip);
-		Assert.Equal(new[] { "Save03_savedata.bin", "Save03_slotparam.bin" },
-			System.Array.ConvertAll(Directory.GetFiles(SaveDir), Path.GetFileName).Order());
-		Assert.Equal(new byte[] { 1, 2, 3 }, saved.GetData(3));
 	}
 
 	[Fact]

@@ -64,20 +64,14 @@ public class InputTests : WorldTest
 	[Fact]
 	public void LuaReadsCircleWithColonAndLeftStickThroughThisAndDotCallErrs()
 	{
-		var L = HauntedLua.Instance().lua.state;
 		VitaButtonInput.Instance().PushButton(F.kCircle);
 		VitaButtonInput.Instance().left_stick_.Set(0.5f, -1);
 		Frames(1);
-		L.GetGlobal("load");
-		L.PushString(@"local i = VitaButtonInputForLua.Instance()
+		Assert.Equal("truefalse 0.5,-1 false LeftStick is function not static.", Lua(@"local i = VitaButtonInputForLua.Instance()
 			local s = i:LeftStick()
 			local ok, e = pcall(VitaButtonInputForLua.LeftStick)
 			return tostring(i:IsButtonDown(VitaButtonInputForLua.ButtonFlag.kCircle)) .. tostring(i:IsButtonDown(VitaButtonInputForLua.ButtonFlag.kCross))
-				.. ' ' .. s.x .. ',' .. s.y .. ' ' .. tostring(ok) .. ' ' .. e");
-		L.PCall(1, 1, 0);
-		L.PCall(0, 1, 0);
-		Assert.Equal("truefalse 0.5,-1 false LeftStick is function not static.", L.ToString(-1));
-		L.Pop(1);
+				.. ' ' .. s.x .. ',' .. s.y .. ' ' .. tostring(ok) .. ' ' .. e"));
 	}
 
 	[Fact]

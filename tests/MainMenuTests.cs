@@ -11,7 +11,6 @@ public class MainMenuTests : WorldTest
 {
 	static Vector3 Pos(string path) { return Find(path).transform.position; }
 	static tk2dButton Button(string path) { return Find(path).GetComponent<tk2dButton>(); }
-	static tk2dTextMesh Text(string path) { return Find(path).GetComponent<tk2dTextMesh>(); }
 	static Color Tint(string path) { return Find(path).GetComponent<tk2dSprite>().color; }
 	static bool Cursor() { return AudioSystem.Instance().GetComponents<AudioSource>().Any(a => a.isPlaying && a.clip.name == "SEBR001"); }
 	static bool Transiting() { return Find("Menu").GetComponent<MenuTransition>().IsTransiting; }
@@ -35,14 +34,14 @@ public class MainMenuTests : WorldTest
 		Assert.True(Find("Menu/Status/Row1") != null && Find("Menu/Status/Row2") == null);
 		Assert.Equal(-1, menu.GetCursorIndex());
 		Press(KeyCode.S);
-		Assert.Equal("Check the items you carry.", Text("Menu/MsgText").CommittedText);
+		Assert.Equal("Check the items you carry.", Text("Menu/MsgText"));
 		Press(KeyCode.W);
 		Press(KeyCode.W);
-		Assert.Equal("Return to the title screen.", Text("Menu/MsgText").CommittedText);
+		Assert.Equal("Return to the title screen.", Text("Menu/MsgText"));
 		Assert.Equal(Pos("Menu/Item3"), Pos("Menu/Selection/Cursor"));
 		Common.Instance().system_data.play_time = 3725;
 		Frames(1);
-		Assert.Equal("001:02:05", Text("Menu/PlayTime").CommittedText);
+		Assert.Equal("001:02:05", Text("Menu/PlayTime"));
 	}
 
 	[Theory]
@@ -69,7 +68,7 @@ public class MainMenuTests : WorldTest
 		var menu = Open();
 		menu.SetCursorIndex(2);
 		Press(KeyCode.Mouse0);
-		var window = Find("LoadWindow(Clone)");
+		var window = Find("SaveLoadWindow(Clone)");
 		Assert.False(Find("Menu/Item0").GetComponent<Collider>().enabled);
 		Press(KeyCode.S);
 		Assert.Equal(2, menu.GetCursorIndex());
@@ -91,7 +90,7 @@ public class MainMenuTests : WorldTest
 		menu.SetCursorIndex(3);
 		Press(KeyCode.Mouse0);
 		var window = Find("ChoiceWindows(Clone)").GetComponent<UIChoiceWindows>();
-		Assert.Equal("Return to the title screen? Unsaved progress is lost.", Text("Menu/MsgText").text);
+		Assert.Equal("Return to the title screen? Unsaved progress is lost.", Find("Menu/MsgText").GetComponent<tk2dTextMesh>().text);
 		Assert.Equal(111 / 255f, Tint("Menu/Item0").r, 3);
 		Assert.Equal(Color.white, Tint("Menu/MsgBackground"));
 		Press(KeyCode.S);
@@ -196,7 +195,7 @@ public class MainMenuTests : WorldTest
 		{
 			Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2 + y);
 			Press(KeyCode.Mouse0);
-			Assert.Equal(y > 0 ? "" : "Sou", Text("NameTag/Name").CommittedText);
+			Assert.Equal(y > 0 ? "" : "Sou", Text("NameTag/Name"));
 		}
 		// Item1 is the grid's second entry and the list starts at student 1.
 		Assert.Equal(2, menu.name_tag_list_.CurrentForcusListIndex);

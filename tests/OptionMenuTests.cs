@@ -19,14 +19,6 @@ public class OptionMenuTests : WorldTest
 	static bool Sliding() { return Find("OptionMenu").GetComponent<ScreenMenuSlider>().IsTransiting; }
 	static string Label(string path) { return Find(path).GetComponent<tk2dTextMesh>().text; }
 	static void Leaves(string scene) { Assert.True(World.StepUntil(() => SceneManager.GetActiveScene().name == scene, 300)); }
-	static void Tap(string path)
-	{
-		var b = Find(path).GetComponent<tk2dButton>();
-		b.SimulateDown();
-		Frames(1);
-		b.SimulateUp();
-		Frames(2);
-	}
 	static AudioSystem Audio() { return AudioSystem.Instance(); }
 	static string Volumes()
 	{
@@ -78,7 +70,7 @@ public class OptionMenuTests : WorldTest
 		Frames(40);
 		Tap("OptionMenu/parent/Menu/btnNameTagList");
 		Assert.Equal(1, MoveSelectionMenuItem.SelectedIndex);
-		Assert.Equal("nametag_on", Find("OptionMenu/parent/Menu/btnNameTagList").GetComponent<tk2dSprite>().GetCurrentSpriteDef().name);
+		Assert.Equal("nametag_on", Sprite("OptionMenu/parent/Menu/btnNameTagList"));
 		Assert.False(Menu().isPressedCircle);
 		Tap("OptionMenu/parent/Menu/btnNameTagList");
 		Leaves("NameTagList");

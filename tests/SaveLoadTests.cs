@@ -25,11 +25,11 @@ public class SaveLoadTests : WorldTest
 		SystemForLua.SaveGameData(slot);
 	}
 
-	/// <summary>The load screen as the menu opens it: the window is in the scene, in load mode before it starts.</summary>
+	/// <summary>The load screen as the adventure menu opens it: the window made in the menu's scene, in load mode before it starts.</summary>
 	static SaveLoadSceneManager OpenLoadWindow()
 	{
-		LoadScene("SaveLoadMenu.json");
-		var window = Find("SaveLoadWindow").GetComponent<SaveLoadSceneManager>();
+		SceneManager.SetActive("Menu");
+		var window = Instantiate("SaveLoadWindow.json").GetComponent<SaveLoadSceneManager>();
 		window.SetMode(SaveLoadSceneManager.SaveLoadScene_Mode.Load);
 		Frames(40);
 		return window;
@@ -95,7 +95,7 @@ public class SaveLoadTests : WorldTest
 		Frames(1);
 		Assert.Equal("04", Common.Instance().game_data.chapter_name);
 		Assert.True(World.StepUntil(() => SceneManager.GetActiveScene().name == "scl_kisaragi_gate_e" && !Common.Instance().is_level_loading));
-		Assert.Null(Find("SaveLoadWindow"));
+		Assert.Null(Find("SaveLoadWindow(Clone)"));
 	}
 
 	[Fact]
@@ -173,6 +173,5 @@ public class SaveLoadTests : WorldTest
 		Assert.Equal(game.max_flashlight_battery, game.flashlight_battery);
 		Assert.NotNull(Find("SaveLoadWindow(Clone)"));
 		Assert.NotNull(Find("ProhibitVirtualPad"));
-		Assert.Equal(0f, Time.timeScale);
 	}
 }

@@ -10,9 +10,6 @@ public class Tk2dJobsTests : WorldTest
 {
 	public Tk2dJobsTests() { LoadScene("Tk2dJobs.json"); }
 
-	static string Sprite(string path) { return Find(path).GetComponent<tk2dSprite>().GetCurrentSpriteDef().name; }
-	static string Text(string path) { return Find(path).GetComponent<tk2dTextMesh>().CommittedText; }
-
 	[Fact]
 	public void NextIconTurns24StepsThenBlinksAndStartsOver()
 	{

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using TaldaDor.MkGo.Lua;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +37,8 @@ public abstract class WorldTest : IDisposable
 
 	/// <summary>Loads a scene file from tests/Scenes.</summary>
 	protected static void LoadScene(string file) { SceneFile.Load(Path.Combine(Scenes, file)); }
+	/// <summary>A copy of a prefab file from tests/Scenes.</summary>
+	protected static GameObject Instantiate(string file) { return UnityEngine.Object.Instantiate((GameObject)Resources.LoadFile(Path.Combine(Scenes, file), typeof(GameObject))); }
 	protected static GameObject Find(string path) { return GameObject.Find(path); }
 	protected static void Frames(int n) { World.Frames(n); }
 	/// <summary>Holds a key for n frames, then releases it and steps one more frame.</summary>
@@ -45,5 +48,34 @@ public abstract class WorldTest : IDisposable
 		World.Frames(n);
 		Input.SetKey(k, false);
 		World.Step();
+	}
+	/// <summary>A tap on the tk2d button: down for a frame, then up for a frame.</summary>
+	protected static void Tap(string path)
+	{
+		var b = Find(path).GetComponent<tk2dButton>();
+		b.SimulateDown();
+		Frames(1);
+		b.SimulateUp();
+		Frames(1);
+	}
+	/// <summary>The name of the sprite the tk2d sprite shows.</summary>
+	protected static string Sprite(string path) { return Find(path).GetComponent<tk2dSprite>().GetCurrentSpriteDef().name; }
+	/// <summary>The text the tk2d text mesh last committed.</summary>
+	protected static string Text(string path) { return Find(path).GetComponent<tk2dTextMesh>().CommittedText; }
+
+	/// <summary>Runs a Lua chunk with the object as global c; returns what the chunk returns, as a string.</summary>
+	protected static string Lua(string code, object c = null)
+	{
+		var L = HauntedLua.Instance().lua.state;
+		int top = L.GetTop();
+		MkLua.PushInstance(L, c);
+		L.SetGlobal("c");
+		L.GetGlobal("load");
+		L.PushString(code);
+		L.PCall(1, 1, 0);
+		L.PCall(0, 1, 0);
+		var r = L.ToString(-1);
+		L.SetTop(top);
+		return r;
 	}
 }
