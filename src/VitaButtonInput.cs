@@ -310,7 +310,8 @@ public class VitaButtonInput : MonoBehaviour
 	public static VitaButtonInput Instance()
 	{
 		// The object is created on first use and kept across scene loads. Later calls return the
-		// same component.
+		// same component. The key and pad feed comes first, so that it pushes ahead of Update.
+		VitaDeviceInputController.Prepare();
 		if( instance_ == null )
 		{
 			GameObject game_object = new GameObject();

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Feeds the keyboard and pad mapping (VitaButtonInputEditorConfiguration) into VitaButtonInput every frame and
-/// raises per-button events from its state. The first use of an event creates a hidden driver object kept across
+/// raises per-button events from its state. The first use of an event or of VitaButtonInput creates a hidden driver object kept across
 /// scene loads (and again when it was destroyed), so nothing else has to start it.
 /// </summary>
 public static class VitaDeviceInputController

@@ -65,7 +65,8 @@ public class InputTests : WorldTest
 	public void LuaReadsCircleWithColonAndLeftStickThroughThisAndDotCallErrs()
 	{
 		VitaButtonInput.Instance().PushButton(F.kCircle);
-		VitaButtonInput.Instance().left_stick_.Set(0.5f, -1);
+		Input.SetAxis("Editor Left Stick Horizontal", 0.5f);
+		Input.SetKey(KeyCode.F, true);
 		Frames(1);
 		Assert.Equal("truefalse 0.5,-1 false LeftStick is function not static.", Lua(@"local i = VitaButtonInputForLua.Instance()
 			local s = i:LeftStick()
