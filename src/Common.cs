@@ -5,7 +5,7 @@ using Haunted;
 
 /*! 共通データ */
 /// <summary>
-/// What the whole game shares: the system data (volumes, unlocks, play time), the game in
+/// What the whole game shares: the system data (volumes, unlocks, play time, counted here), the game in
 /// progress, and scene changes that fade out, load and fade in. It lives with a kept-across-scenes
 /// object holding the fade; if that object is gone (the world was reset), Instance starts afresh.
 /// </summary>
@@ -53,6 +53,17 @@ public class Common
 		fade_			= go.AddComponent<FadeQuad>();
 		system_data		= new SystemData();
 		game_data		= new GameData();
+		fade_.StartCoroutine( CountPlayTime() );
+	}
+
+	/*! プレイ時間: 実時間の一秒ごとに数える */
+	private IEnumerator CountPlayTime()
+	{
+		for( float next = Time.realtimeSinceStartup + 1.0f; ; next += 1.0f )
+		{
+			while( Time.realtimeSinceStartup < next )	yield return null;
+			++system_data.play_time;
+		}
 	}
 
 	/*! ゲームデータの初期化 */

@@ -165,6 +165,7 @@ public class AdventureTests : WorldTest
 	[Fact]
 	public void MovieCopiesToTheCachePlaysThenTheFadeClosesAndTheNextSceneLoads()
 	{
+		UnityEngine.SceneManagement.SceneManager.LoadScene("AdventureMap");
 		var fade = AdventureSystem.Instance().transform.Find("Fade").GetComponent<FadeEffect>();
 		fade.Fadeout();
 		Frames(40);
@@ -178,7 +179,6 @@ public class AdventureTests : WorldTest
 		Assert.True(World.StepUntil(() => fade.state == FadeQuad.State.kFadeout, 60));
 		Assert.True(World.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "title", 120));
 
-		Common.Instance().game_data.map_scene_name = "AdventureMap";
 		PlayMovieMain.SetupToMapForLua("op", false, false);
 		LoadScene("PlayMovie.json");
 		Assert.True(World.StepUntil(() => Find("Player") != null, 240));

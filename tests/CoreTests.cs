@@ -68,7 +68,7 @@ public class CoreTests : WorldTest
 	{
 		var common = Common.Instance();
 		common.game_data.chapter_name = "03";
-		common.game_data.map_scene_name = "CoreLevel";
+		SceneManager.LoadScene("CoreLevel");
 		Assert.True(common.game_data.AddCharacter("Ayumi") && common.game_data.AddCharacter("Naomi"));
 		common.game_data.characters[1].life = 5;
 		SaveLoadController.Instance().SetSlotParam("CoprseBD", "Chapter03 ResumeData", "now");

@@ -39,20 +39,23 @@ public class MainMenuTests : WorldTest
 		Press(KeyCode.W);
 		Assert.Equal("Return to the title screen.", Text("Menu/MsgText"));
 		Assert.Equal(Pos("Menu/Item3"), Pos("Menu/Selection/Cursor"));
-		Common.Instance().system_data.play_time = 3725;
-		Frames(1);
+		// Play time counts the seconds since the game data was read (a save's 3720) in real time.
+		Common.Instance().system_data.play_time = 3720;
+		Frames(300);
 		Assert.Equal("001:02:05", Text("Menu/PlayTime"));
 	}
 
 	[Theory]
 	[InlineData(0, "ItemList")]
 	[InlineData(1, "OptionMenu")]
-	[InlineData(-1, "Map01")]
+	[InlineData(-1, "AdventureMap")]
 	public void CircleOnItemsOrOptionsOrCrossPagesOutToItsScene(int item, string scene)
 	{
 		UIItemList.isFromMainMenu = false;
 		OptionMenu.open_option_by_ = "X";
-		Common.Instance().game_data.map_scene_name = "Map01";
+		// The menu is opened over a map.
+		UnityEngine.SceneManagement.SceneManager.LoadScene("AdventureMap");
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
 		Open().SetCursorIndex(item);
 		Press(item < 0 ? KeyCode.Keypad5 : KeyCode.Mouse0);
 		Assert.True(Transiting());

@@ -35,11 +35,12 @@ public class SaveLoadTests : WorldTest
 		return window;
 	}
 
+	/// <summary>Circle with the player beside the map's save point.</summary>
 	static void OpenSavePoint()
 	{
 		LoadScene("SaveLoad.json");
 		Frames(1);
-		Find("SavePoint").GetComponent<MapObjectTarget>().CallScript(null);
+		Press(KeyCode.Mouse0);
 	}
 
 	[Fact]
@@ -72,13 +73,12 @@ public class SaveLoadTests : WorldTest
 	}
 
 	[Fact]
-	public void LoadModeIgnoresEmptySlotsAsksBeforeLoadingAndResumesTheGame()
+	public void LoadModeIgnoresEmptySlotsAsksBeforeLoadingAndResumesTheSavedMap()
 	{
-		var game = Common.Instance().game_data;
-		game.chapter_name = "04";
-		game.map_scene_name = "scl_kisaragi_gate_e";
+		LoadScene("SaveLoad.json");
+		Common.Instance().game_data.chapter_name = "04";
 		Store(1, "Chapter04 Gym");
-		game.chapter_name = "09";
+		Common.Instance().ResetGameData();
 		var window = OpenLoadWindow();
 
 		Click(0);
@@ -88,7 +88,7 @@ public class SaveLoadTests : WorldTest
 		Assert.Equal("Load this data?", Find("Confirm/Text").GetComponent<Text>().text);
 		window.SetLoadConfirmChoice(false);
 		Frames(2);
-		Assert.Equal(("SEBR006", false, "09"), (SystemClip(), ConfirmShown(), Common.Instance().game_data.chapter_name));
+		Assert.Equal(("SEBR006", false, "01"), (SystemClip(), ConfirmShown(), Common.Instance().game_data.chapter_name));
 
 		Click(1);
 		window.SetLoadConfirmChoice(true);
@@ -134,24 +134,29 @@ public class SaveLoadTests : WorldTest
 
 		var game = Common.Instance().game_data;
 		game.chapter_name = "02";
-		game.map_scene_name = "Resumed";
 		resume.ResumeSave();
 		Frames(1);
 		var slotParams = SavedGames.Instance().LoadDatafile("Save0-10_slotparam");
 		Assert.Contains("Chapter02 ResumeData", Encoding.UTF8.GetString(slotParams));
-		game.chapter_name = "05";
+		Common.Instance().ResetGameData();
+		SceneManager.SetActive("Menu");
 		resume.ResumeLoad();
 		Frames(1);
 		Assert.Equal("02", Common.Instance().game_data.chapter_name);
-		Assert.True(World.StepUntil(() => SceneManager.GetActiveScene().name == "Resumed"));
+		Assert.True(World.StepUntil(() => SceneManager.GetActiveScene().name == "scl_kisaragi_gate_e"));
 	}
 
 	[Fact]
-	public void AnExaminedMapObjectRunsItsAdventureScript()
+	public void CircleExaminesTheMapObjectInReachWhichRunsItsAdventureScript()
 	{
 		LoadScene("SaveLoad.json");
+		var player = Find("Player").transform;
+		player.position = new Vector3(3, 0, 0);
+		Press(KeyCode.Mouse0);
+		Assert.Null(Find("AdventureSystem") ?? Find("SaveLoadWindow(Clone)"));
+		player.position = new Vector3(4.5f, 0, 0);
+		Press(KeyCode.Mouse0);
 		var adventure = Adventure.AdventureSystem.Instance();
-		Find("Locker").GetComponent<MapObjectTarget>().CallScript(adventure);
 		Assert.True(adventure.is_running);
 		Frames(2);
 		Assert.False(adventure.is_running);
@@ -168,7 +173,7 @@ public class SaveLoadTests : WorldTest
 		game.characters[1].life = 0;
 		game.flashlight_battery = 10f;
 		Frames(1);
-		Find("SavePoint").GetComponent<MapObjectTarget>().CallScript(null);
+		Press(KeyCode.Mouse0);
 		Assert.All(game.characters, c => Assert.Equal(c.max_life, c.life));
 		Assert.Equal(game.max_flashlight_battery, game.flashlight_battery);
 		Assert.NotNull(Find("SaveLoadWindow(Clone)"));
