@@ -61,20 +61,29 @@ public class BonusTests : WorldTest
 	}
 
 	[Fact]
-	public void BasicKnowledgeRowTapSelectsThenPushesCircle()
+	public void BasicKnowledgeRowTapsAndKeysSelectCircleShowsUnlockedTextsAndCrossReturns()
 	{
+		foreach (int i in new[] { 0, 2 }) Common.Instance().system_data.basic_knowledge_flags[i] = true;
 		var list = Instantiate("BonusKnowledge.json").GetComponent<BasicKnowledge>();
+		Frames(30);
+		var rows = Find("Rows").transform;
+		System.Func<string> shown = () => list.GetSelectedItemListIndex() + " " + list.knowledgeText.CommittedText;
+		Assert.Equal("The Old House,？？？,The Locked Room", string.Join(",", rows.Cast<Transform>().Select(t => t.GetComponent<tk2dTextMesh>().text)));
+		Press(KeyCode.Mouse0);
+		Assert.Equal("0 The house on the hill has stood empty for years.", shown());
+		Tap(rows.GetChild(2).GetComponent<tk2dButton>());
+		Assert.Equal("2 ", shown());
+		Tap(rows.GetChild(2).GetComponent<tk2dButton>());
+		Assert.Equal("2 No one has opened it since the fire.", shown());
+		Press(KeyCode.W);
+		Press(KeyCode.W);
+		Press(KeyCode.S);
+		Press(KeyCode.Mouse0);
+		Assert.Equal("1 ", shown());
+		Press(KeyCode.Keypad5);
+		Assert.True(Until(() => Find("BonusMenu(Clone)") != null));
 		Frames(1);
-		var row = Find("Rows/Row1").GetComponent<tk2dButton>();
-		for (int tap = 0; tap < 2; tap++)
-		{
-			row.SimulateDown();
-			Frames(1);
-			Assert.Equal(1, list.GetSelectedItemListIndex());
-			Assert.Equal(tap == 1, VitaButtonInput.Instance().IsButtonDown(VitaButtonInput.ButtonFlag.kCircle));
-			row.SimulateUp();
-			Frames(1);
-		}
+		Assert.True(list == null);
 	}
 
 	static string Thumb(int i, string child = "") { return "Album/Main - Menu/Page" + i / 6 + "/Thumbnail" + i + child; }

@@ -50,9 +50,9 @@ public abstract class WorldTest : IDisposable
 		World.Step();
 	}
 	/// <summary>A tap on the tk2d button: down for a frame, then up for a frame.</summary>
-	protected static void Tap(string path)
+	protected static void Tap(string path) { Tap(Find(path).GetComponent<tk2dButton>()); }
+	protected static void Tap(tk2dButton b)
 	{
-		var b = Find(path).GetComponent<tk2dButton>();
 		b.SimulateDown();
 		Frames(1);
 		b.SimulateUp();

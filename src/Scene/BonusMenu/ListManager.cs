@@ -37,7 +37,7 @@ namespace Scene.BonusMenu
         public Transform ListBox
         {
             get { return _listBox; }
-            protected set
+            set
             {
                 _listBox = value;
                 if (value != null) _listBoxHome = value.localPosition;
@@ -45,10 +45,10 @@ namespace Scene.BonusMenu
         }
 
         /// <summary>The object carrying the list's UIScrollBar.</summary>
-        public Transform ScrollBar { get; protected set; }
+        public Transform ScrollBar { get; set; }
 
         /// <summary>The row prefab copied for each text.</summary>
-        public Transform Item { get; protected set; }
+        public Transform Item { get; set; }
 
         public ScrollBarManager ScrollBarManager
         {

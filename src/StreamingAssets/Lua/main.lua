@@ -8,6 +8,7 @@ dofile("Lua/Database/BGMList.lua")
 dofile("Lua/Database/AlbumList.lua")
 dofile("Lua/Database/CastMessage.lua")
 dofile("Lua/Database/BinauralVoice.lua")
+dofile("Lua/Database/BasicKnowledge.lua")
 
 -- The adventure runtime (InitializeAdventure, UpdateAdventure, LoadAdventureScript...).
 dofile("Lua/Adventure/Adventure.lua")
