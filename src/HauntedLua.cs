@@ -50,6 +50,7 @@ public class HauntedLua
 		lua_.Bind("FlagsForLua", typeof(Haunted.FlagsForLua));
 		lua_.Bind("SystemForLua", typeof(SystemForLua));
 		lua_.Bind("AudioSystemForLua", typeof(AudioSystemForLua));
+		lua_.Bind("PlayMovieMain", typeof(PlayMovieMain));
 	}
 
 	/// <summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 /*! スクリプト用システム */
 /// <summary>
 /// Saving for the scripts and the save screens: the game data into a slot, the system data into
-/// SaveLoadController.kSystemDataSlot. The slot parameters set through SaveLoadController before
+/// SaveLoadController.kSystemDataSlot; and the system data's flags for the scripts. The slot parameters set through SaveLoadController before
 /// each save are written beside it. Saves are written at once, so none is ever still going.
 /// </summary>
 public class SystemForLua
@@ -13,6 +13,12 @@ public class SystemForLua
 	public static bool IsSaving()
 	{
 		return false;
+	}
+
+	/*! システムデータ: スクリプトがフラグを立てる */
+	public static Haunted.SystemDataForLua GetSystemData()
+	{
+		return new Haunted.SystemDataForLua( Common.Instance().system_data );
 	}
 
 	/*! ゲームデータのセーブ: list が false なら自動セーブ (再開用スロット) として */

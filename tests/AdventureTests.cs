@@ -77,11 +77,41 @@ public class AdventureTests : WorldTest
 	}
 
 	[Fact]
+	public void AChapterScriptWarpsThePlayerUnlocksABgmPlaysAMovieAndWaitsForCircleFromTheKeys()
+	{
+		var dir = Path.Combine(Application.streamingAssetsPath, "Lua/Adventure/Chapter_98");
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "start.lua"), @"return function()
+			local p = Map:GetPlayerCharacter()
+			p:Warp({ x = 1, y = 0, z = 2 })
+			SystemData:GetBgmFlags():Set(4, true)
+			while not VitaButtonInputForLua.Instance():IsButtonDown(VitaButtonInputForLua.ButtonFlag.kCircle) do coroutine.yield() end
+			PlayMovieMain.SetupToMapForLua('op', false, false)
+		end");
+		try
+		{
+			var adv = Start(new List<string>());
+			adv.StartChapter("98");
+			Frames(3);
+			Assert.Equal(new Vector3(1, 0, 2), Find("Player").transform.position);
+			Assert.True(adv.is_running);
+			Press(KeyCode.Mouse0);
+			Assert.False(adv.is_running);
+			Assert.Contains("PlayFullScreenMovie " + Application.temporaryCachePath + "/moviecache.mp4", World.Log);
+			LoadScene("BgmList.json");
+			Frames(30);
+			Assert.Equal("Chase", Find("Songs").transform.GetChild(4).GetComponent<tk2dTextMesh>().text);
+		}
+		finally { Directory.Delete(dir, true); }
+	}
+
+	[Fact]
 	public void MapCharacterFromLuaMovesTurnsShowsHidesAndTintsByTheBindingRules()
 	{
 		Start(new List<string>());
 		var p = MapSystem.Instance().player_character;
 		var r = Lua(@"
+			local c = MapSystem.Instance():GetPlayerCharacter()
 			local pos = c:GetPosition()
 			c:SetNavMeshAgentEnabled(true)
 			local ok, err = pcall(c.SetPosition, c, { x = 9, y = 9, z = 9 })
@@ -98,7 +128,7 @@ public class AdventureTests : WorldTest
 			local s2, e2 = pcall(MapCharacter.GetName)
 			c:SetVisible(false)
 			return table.concat({ pos.x, tostring(ok), err, tostring(hit), at.position.z, col.r, col.g, col.a,
-				c:GetLuaGameObject():GetName(), tostring(s1), e1, tostring(s2), e2 }, '|')", p);
+				c:GetLuaGameObject():GetName(), tostring(s1), e1, tostring(s2), e2 }, '|')");
 		Assert.Equal("0|false|Can't use SetPosition while NavMeshAgent is enabled.|true|3|1|0|0.5|Player"
 			+ "|false|GetPosition is function not static.|false|GetName is function not static.", r);
 		Assert.Equal(new Vector3(2, 0, 2), p.transform.position);
@@ -111,7 +141,7 @@ public class AdventureTests : WorldTest
 		Assert.Null(Find("Player/Shadow"));
 		Assert.Null(Find("Player/Aura"));
 		Assert.False(p.nav_mesh_agent.enabled);
-		Lua("c:SetVisible(true)", p);
+		Lua("MapSystem.Instance():GetPlayerCharacter():SetVisible(true)");
 		Assert.NotNull(Find("Player/Aura"));
 		Assert.Null(Find("Player/BlackAura"));
 		Assert.True(p.nav_mesh_agent.enabled);

@@ -63,13 +63,11 @@ public abstract class WorldTest : IDisposable
 	/// <summary>The text the tk2d text mesh last committed.</summary>
 	protected static string Text(string path) { return Find(path).GetComponent<tk2dTextMesh>().CommittedText; }
 
-	/// <summary>Runs a Lua chunk with the object as global c; returns what the chunk returns, as a string.</summary>
-	protected static string Lua(string code, object c = null)
+	/// <summary>Runs a Lua chunk; returns what the chunk returns, as a string.</summary>
+	protected static string Lua(string code)
 	{
 		var L = HauntedLua.Instance().lua.state;
 		int top = L.GetTop();
-		MkLua.PushInstance(L, c);
-		L.SetGlobal("c");
 		L.GetGlobal("load");
 		L.PushString(code);
 		L.PCall(1, 1, 0);

@@ -16,6 +16,8 @@ public class MapSystem : MonoBehaviour {
 			return player_character_;
 		}
 	}
+	/// <summary>The player character, for the scripts (which call methods only).</summary>
+	public MapPlayerCharacter GetPlayerCharacter() { return player_character; }
 
 	private List<MapEnemyCharacterBase> all_enemies_list_ = new List<MapEnemyCharacterBase>();
 	public List<MapEnemyCharacterBase> all_enemies_list { get { return all_enemies_list_; } }

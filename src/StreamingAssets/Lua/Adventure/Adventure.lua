@@ -33,6 +33,7 @@ end
 -- The instances the scripts use, taken again after the game data has been reset.
 function BindDataInstance()
 	Map = MapSystem.Instance()
+	SystemData = SystemForLua.GetSystemData()
 end
 
 function UpdateAdventure(dt)
