@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The item list screen's state as its touch handlers see it: which panel has the focus (1 the left list of
 /// items, 2 the right panel), whether something interrupts the input, and a cursor on each panel. The right
-/// panel is a grid of cells, the cursor placed from the grid's origin by row and column.
+/// panel is a grid of cells, the cursor placed from the grid's origin by row and column. Up and down move the
+/// left cursor; cross leaves the list for the adventure menu or the map, whichever opened it.
 /// </summary>
 public class UIItemList : MonoBehaviour
 {
@@ -50,6 +51,35 @@ public class UIItemList : MonoBehaviour
 				if (window && window.activeInHierarchy) return true;
 			}
 			return false;
+		}
+	}
+
+	void OnEnable()
+	{
+		DeviceInputController.OnButton += OnVitaButton;
+		DeviceInputController.OnButtonDown += OnVitaButtonDown;
+	}
+
+	void OnDisable()
+	{
+		DeviceInputController.OnButton -= OnVitaButton;
+		DeviceInputController.OnButtonDown -= OnVitaButtonDown;
+	}
+
+	void OnVitaButton(VitaButtonInput.ButtonFlag buttonFlag)
+	{
+		if (foucsId != 1 || IsInterrupting) return;
+		if (buttonFlag == VitaButtonInput.ButtonFlag.kUp) SetCursorLeftPanel(left_cursor_index_ - 1);
+		if (buttonFlag == VitaButtonInput.ButtonFlag.kDown) SetCursorLeftPanel(left_cursor_index_ + 1);
+	}
+
+	void OnVitaButtonDown(VitaButtonInput.ButtonFlag buttonFlag)
+	{
+		if (buttonFlag != VitaButtonInput.ButtonFlag.kCross || IsInterrupting) return;
+		if (isFromMainMenu) {
+			Common.Instance().LoadLevel("Menu");
+		} else {
+			Scene.Map.MapSystem.Instance().LoadMapLevel();
 		}
 	}
 

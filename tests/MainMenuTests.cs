@@ -147,20 +147,20 @@ public class MainMenuTests : WorldTest
 	[Fact]
 	public void ItemListArrowsPushOnlyWithLeftFocusAndNoInterruptionAndPanelTapsMoveTheirCursor()
 	{
-		LoadScene("MainMenuTouch.json");
+		LoadScene("ItemList.json");
 		var list = Find("ItemList").GetComponent<UIItemList>();
 		var detail = list.transform.Find("Detail").gameObject;
 		Frames(1);
-		Button("ItemList/Down").SimulateDown();
+		Button("ItemList/Up").SimulateDown();
 		string held = "";
 		foreach (var (focus, interrupt) in new[] { (1, false), (2, false), (1, true) })
 		{
 			list.foucsId = focus;
 			detail.SetActive(interrupt);
 			Frames(2);
-			held += VitaButtonInput.Instance().IsButton(F.kDown) ? "D" : ".";
+			held += VitaButtonInput.Instance().IsButton(F.kUp) ? "U" : ".";
 		}
-		Assert.Equal("D..", held);
+		Assert.Equal("U..", held);
 		detail.SetActive(false);
 
 		list.foucsId = 2;
@@ -173,6 +173,27 @@ public class MainMenuTests : WorldTest
 		Assert.True(Cursor());
 		Button("ItemList/Cell").SimulateDown();
 		Assert.Equal(new Vector3(300, -40, 0), Pos("ItemList/RightCursor"));
+	}
+
+	[Theory]
+	[InlineData(true, "Menu")]
+	[InlineData(false, "Map01")]
+	public void ItemListArrowsMoveTheLeftCursorWithItsFocusAndCrossGoesBackToTheMenuOrTheMap(bool fromMenu, string scene)
+	{
+		UIItemList.isFromMainMenu = fromMenu;
+		Common.Instance().game_data.map_scene_name = "Map01";
+		LoadScene("ItemList.json");
+		Frames(1);
+		Tap("ItemList/Down");
+		Assert.Equal(Pos("ItemList/L1"), Pos("ItemList/LeftCursor"));
+		Find("ItemList").GetComponent<UIItemList>().foucsId = 2;
+		Press(KeyCode.W);
+		Assert.Equal(Pos("ItemList/L1"), Pos("ItemList/LeftCursor"));
+		Find("ItemList").GetComponent<UIItemList>().foucsId = 1;
+		Tap("ItemList/Up");
+		Assert.Equal(Pos("ItemList/L0"), Pos("ItemList/LeftCursor"));
+		Press(KeyCode.Keypad5);
+		Assert.Equal(scene, SceneAfter(120));
 	}
 
 	[Fact]
