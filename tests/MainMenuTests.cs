@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using F = VitaButtonInput.ButtonFlag;
 
-/// <summary>The adventure menu (Scenes/MainMenu.json) and the item list, backlog and name-tag list touch (MainMenuTouch.json).</summary>
+/// <summary>The adventure menu (Scenes/MainMenu.json), the item list (ItemList.json), backlog touch (MainMenuTouch.json) and name-tag list touch (NameTagList.json).</summary>
 public class MainMenuTests : WorldTest
 {
 	static Vector3 Pos(string path) { return Find(path).transform.position; }
@@ -211,7 +211,7 @@ public class MainMenuTests : WorldTest
 	[Fact]
 	public void NameTagClickOnAnItemShowsItsStudentAndFilterArrowSetsTheFilterAndPushesItsShoulder()
 	{
-		LoadScene("MainMenuTouch.json");
+		LoadScene("NameTagList.json");
 		Frames(1);
 		var menu = Find("NameTag").GetComponent<NameTagListMenu>();
 		Assert.Same(Find("Camera").GetComponent<Camera>(), Find("NameTag/Canvas").GetComponent<Canvas>().worldCamera);

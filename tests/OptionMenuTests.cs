@@ -159,6 +159,22 @@ public class OptionMenuTests : WorldTest
 		Assert.NotNull(Find("OptionMenu"));
 	}
 
+	[Fact]
+	public void NameTagFilterArrowStepsItsFilterNarrowingTheListThenCrossGoesBackToTheOptionMenu()
+	{
+		LoadScene("NameTagList.json");
+		Frames(1);
+		// Class steps back from every student to the last class, B: Ren and Sou.
+		Find("FilterL").GetComponent<NameTagFilterArrowButton>().OnTap();
+		Frames(1);
+		Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2);
+		Press(KeyCode.Mouse0);
+		Assert.Equal("Sou", Text("NameTag/Name"));
+		Press(KeyCode.Keypad5);
+		Leaves("OptionMenu");
+		Assert.NotNull(Find("OptionMenu"));
+	}
+
 	[Theory]
 	[InlineData(KeyCode.Mouse0, 51)]
 	[InlineData(KeyCode.Keypad5, 50)]
