@@ -177,12 +177,12 @@ public class MainMenuTests : WorldTest
 
 	[Theory]
 	[InlineData(true, "Menu")]
-	[InlineData(false, "Map01")]
+	[InlineData(false, "AdventureMap")]
 	public void ItemListArrowsMoveTheLeftCursorWithItsFocusAndCrossGoesBackToTheMenuOrTheMap(bool fromMenu, string scene)
 	{
 		UIItemList.isFromMainMenu = fromMenu;
-		Common.Instance().game_data.map_scene_name = "Map01";
-		LoadScene("ItemList.json");
+		UnityEngine.SceneManagement.SceneManager.LoadScene("AdventureMap");
+		UnityEngine.SceneManagement.SceneManager.LoadScene("ItemList");
 		Frames(1);
 		Tap("ItemList/Down");
 		Assert.Equal(Pos("ItemList/L1"), Pos("ItemList/LeftCursor"));
