@@ -25,13 +25,11 @@ public static class VitaButtonInputExtensions
 
 	static bool Down( VitaButtonInput input, VitaButtonInput.ButtonFlag flag, bool condition )
 	{
-		VitaDeviceInputController.Prepare();
 		return condition && input.IsButtonDown( flag );
 	}
 
 	static bool Cursor( VitaButtonInput input, VitaButtonInput.ButtonFlag flag, bool condition )
 	{
-		VitaDeviceInputController.Prepare();
 		return condition && ( input.IsButtonDown( flag ) || input.IsButtonRepeat( flag ) );
 	}
 }

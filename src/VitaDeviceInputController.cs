@@ -28,13 +28,13 @@ public static class VitaDeviceInputController
 	/// <summary>VitaButtonInput's repeat counts (seconds): the delay of the first repeat after a press, then the span.</summary>
 	public static float ButtonRepeatStartCount
 	{
-		get { Prepare(); return VitaButtonInput.Instance().button_repeat_start_count; }
-		set { Prepare(); VitaButtonInput.Instance().button_repeat_start_count = value; }
+		get { return VitaButtonInput.Instance().button_repeat_start_count; }
+		set { VitaButtonInput.Instance().button_repeat_start_count = value; }
 	}
 	public static float ButtonRepeatSpanCount
 	{
-		get { Prepare(); return VitaButtonInput.Instance().button_repeat_span_count; }
-		set { Prepare(); VitaButtonInput.Instance().button_repeat_span_count = value; }
+		get { return VitaButtonInput.Instance().button_repeat_span_count; }
+		set { VitaButtonInput.Instance().button_repeat_span_count = value; }
 	}
 
 	/// <summary>

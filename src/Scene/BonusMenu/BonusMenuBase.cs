@@ -30,11 +30,7 @@ namespace Scene.BonusMenu
         /// <summary>The input, with the keys and pads fed into it ahead of its update each frame.</summary>
         public VitaButtonInput VitaButtonInput
         {
-            get
-            {
-                VitaDeviceInputController.Prepare();
-                return global::VitaButtonInput.Instance();
-            }
+            get { return global::VitaButtonInput.Instance(); }
         }
 
         /// <summary>The screen's own button guide, else the one in the scene.</summary>
