@@ -58,6 +58,7 @@ public class LetterBoxScreen : MonoBehaviour
     activateSignal = signal;
     if(activateSignal)
     {
+      activated = true;
       StartTween(true);
     }
   }

@@ -299,9 +299,8 @@ public class MoveCamera : MonoBehaviour
 
 	private float GetValueLimited(float target, float limit_min, float limit_max)
 	{
-		// Positive values are clamped only to the max and others only to the min; for example 5
-		// with limits -2..3 gives 3, and -4 gives -2.
-		return target > 0 ? Mathf.Min(target, limit_max) : Mathf.Max(target, limit_min);
+		// For example 5 with limits -2..3 gives 3, and -4 gives -2.
+		return Mathf.Clamp(target, limit_min, limit_max);
 	}
 
 	private void Awake()

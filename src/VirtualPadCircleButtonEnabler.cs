@@ -24,6 +24,7 @@ public class VirtualPadCircleButtonEnabler : MonoBehaviour
 			thruOneTime = false;
 			return;
 		}
-		VirtualPad_Canvas.instance.SetCircleButtonEnable(true);
+		// The canvas may be gone already, at quit or before it was ever made.
+		if (VirtualPad_Canvas.instance != null) VirtualPad_Canvas.instance.SetCircleButtonEnable(true);
 	}
 }

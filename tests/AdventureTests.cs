@@ -47,6 +47,14 @@ public class AdventureTests : WorldTest
 		Frames(62);
 		Assert.Equal(new[] { "start", "end" }, events);
 		Assert.True(MapSystem.Instance().player_character_update);
+
+		// On a map with no player character the reset still clears the enemies.
+		UnityEngine.SceneManagement.SceneManager.LoadScene("AdventureMap");
+		Object.Destroy(Find("Player"));
+		Frames(1);
+		Assert.Single(MapSystem.Instance().all_enemies_list);
+		adv.StartChapter("01");
+		Assert.Empty(MapSystem.Instance().all_enemies_list);
 	}
 
 	[Fact]
@@ -157,14 +165,14 @@ public class AdventureTests : WorldTest
 		Assert.Same(move, MoveCamera.EnabledMoveCamera());
 		var target = Find("Target");
 		Vector3 home = cam.transform.position;
-		// Target (8,1,6) backed off 2 along +z is (8,1,4); the box keeps x at 5.
+		// Target (8,1,6) backed off 2 along +z is (8,1,4); the box keeps x at 5 and y at 2.
 		move.GoToTargetPositon(target, 0.5f, 0);
 		move.GoToZoom(30, 0.5f);
 		Frames(10);
 		Assert.True(move.IsMoving());
 		Frames(22);
 		Assert.False(move.IsMoving());
-		Assert.Equal(new Vector3(5, 1, 4), cam.transform.position);
+		Assert.Equal(new Vector3(5, 2, 4), cam.transform.position);
 		Assert.Equal(30f, cam.fieldOfView);
 		move.GoToTargetRotation(target, 0.3f);
 		Frames(20);
@@ -186,10 +194,10 @@ public class AdventureTests : WorldTest
 
 		move.SetFollowTarget(target);
 		Frames(1);
-		Assert.Equal(new Vector3(5, 1, 4), cam.transform.position);
+		Assert.Equal(new Vector3(5, 2, 4), cam.transform.position);
 		move.ResetFollowTarget();
 		Frames(1);
-		Assert.Equal(new Vector3(0, 0, -2), cam.transform.position);
+		Assert.Equal(new Vector3(0, 2, -2), cam.transform.position);
 	}
 
 	[Fact]
@@ -237,10 +245,7 @@ public class AdventureTests : WorldTest
 		bars.SetActive(true);
 		Frames(20);
 		Assert.Null(Find("VirtualInputs"));
-		map.player_character_update = false;
 		bars.SetActive(false);
-		Frames(1);
-		map.player_character_update = true;
 		Frames(20);
 		Assert.NotNull(Find("VirtualInputs"));
 

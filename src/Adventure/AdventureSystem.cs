@@ -108,13 +108,12 @@ namespace Adventure
 		{
 			Scene.Map.MapSystem map_system = Scene.Map.MapSystem.Instance();
 			map_system.ClearTriggerFlag();
-			// Runs before the null check below, so player_character must already exist here.
-			map_system.player_character.prohibit_run = false;
 			map_system.prohibit_change_character = false;
 
 			Scene.Map.MapPlayerCharacter player_character = map_system.player_character;
 			if (player_character != null)
 			{
+				player_character.prohibit_run = false;
 				player_character.stamina = player_character.max_stamina;
 				player_character.forced_move = false;
 				player_character.forced_move_to = Vector3.zero;

@@ -337,9 +337,7 @@ public class MapCharacterForLua : MapCharacter {
 			if (state.length > 0.0f)
 			{
 				float frameRate = 1.0f;
-				// Clip info is always read from layer 0, even when another layer's state is
-				// measured.
-				var clipInfo = animator_.GetCurrentAnimatorClipInfo(0);
+				var clipInfo = animator_.GetCurrentAnimatorClipInfo(layer);
 				if(clipInfo.Length > 0)
 				{
 					// The 60 here assumes a fixed 60 fps timeline: a 30 fps clip gives a factor of
