@@ -32,8 +32,8 @@ public class AlbumMenu_Gesture : GestrureEvents {
 		yield return null;
 		yield return null;
 		if (globalBackButton == null) globalBackButton = GameObject.Find("TK2D_BonusMenu_BackButton");
-		// Circle when the bonus-menu back button is active, otherwise select.
-		if (globalBackButton.activeSelf) {
+		// Circle when the bonus-menu back button is active, otherwise (also when it is not found) select.
+		if (globalBackButton != null && globalBackButton.activeSelf) {
 			VitaButtonInput.Instance().PushButton(VitaButtonInput.ButtonFlag.kCircle);
 		}
 		else {

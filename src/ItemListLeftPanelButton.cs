@@ -21,8 +21,8 @@ public class ItemListLeftPanelButton : MonoBehaviour
 
   private void DownEvent(tk2dButton t)
   {
-    // Allows the cursor move when focus is 1, or when an interruption is running.
-    if(itemList.foucsId != 1 && !itemList.IsInterrupting) return;
+    // Allows the cursor move only when focus is 1 and no interruption is running.
+    if(itemList.foucsId != 1 || itemList.IsInterrupting) return;
     itemList.SetCursorLeftPanel(thisMenuIndex);
     AudioSystem.Instance().PlaySystem(AudioSystem.SystemClip.kCursor);
   }

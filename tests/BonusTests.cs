@@ -50,6 +50,9 @@ public class BonusTests : WorldTest
 		Assert.False(menu.pushedOKButton);
 		Tap("BonusMenu/M/4");
 		Assert.True(menu.pushedOKButton);
+		// Down during the slide-out moves nothing, so the chosen section opens.
+		Press(KeyCode.S);
+		Assert.Equal(4, menu.GetCursorIndex());
 		Assert.True(Until(() => Find("BonusKnowledge(Clone)") != null));
 		Frames(1);
 		Assert.True(menu == null);

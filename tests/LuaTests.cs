@@ -105,7 +105,7 @@ public class LuaTests : WorldTest
 	{
 		using (var option = HauntedLua.Instance().GetTable("Database.StringTable.option"))
 		{
-			Assert.Equal(3, option.GetLength());
+			Assert.Equal(4, option.GetLength());
 			Assert.StartsWith("Change the volume", option.GetString(1));
 			Assert.StartsWith("Look back on the endings", option.GetString(3));
 		}

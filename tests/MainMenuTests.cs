@@ -33,6 +33,8 @@ public class MainMenuTests : WorldTest
 		Assert.Equal(Vector3.zero, Pos("Menu"));
 		Assert.True(Find("Menu/Status/Row1") != null && Find("Menu/Status/Row2") == null);
 		Assert.Equal(-1, menu.GetCursorIndex());
+		// Circle with no entry selected leaves the menu taking input.
+		Press(KeyCode.Mouse0);
 		Press(KeyCode.S);
 		Assert.Equal("Check the items you carry.", Text("Menu/MsgText"));
 		Press(KeyCode.W);
@@ -168,6 +170,10 @@ public class MainMenuTests : WorldTest
 		Assert.False(Cursor());
 		Assert.Equal(Vector3.zero, Pos("ItemList/LeftCursor"));
 		list.foucsId = 1;
+		detail.SetActive(true);
+		Button("ItemList/L1").SimulateDown();
+		Assert.Equal(Vector3.zero, Pos("ItemList/LeftCursor"));
+		detail.SetActive(false);
 		Button("ItemList/L1").SimulateDown();
 		Assert.Equal(new Vector3(0, -40, 0), Pos("ItemList/LeftCursor"));
 		Assert.True(Cursor());

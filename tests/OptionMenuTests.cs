@@ -41,6 +41,12 @@ public class OptionMenuTests : WorldTest
 		Assert.False(Menu().isPressedCircle);
 		Frames(40);
 		Assert.False(Sliding());
+		// Up wraps to the achievement list: circle there shows the achievements and slides nothing out.
+		Press(KeyCode.W);
+		Press(KeyCode.Mouse0);
+		Assert.Contains(World.Log, l => l.Contains("achievements UI"));
+		Assert.False(Sliding());
+		Press(KeyCode.S);
 		Press(KeyCode.S);
 		Assert.Equal(Menu().GetComponent<MoveSelectionMenuItem>().menu_item_[1].message_, Label("OptionMenu/parent/Message"));
 		Press(KeyCode.Mouse0);

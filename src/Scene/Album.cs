@@ -411,10 +411,10 @@ namespace Scene
 
 			void Start ()
 			{
-				Vector3 og_lPos = lButton2.transform.position;
+				Vector3 og_lPos = lButton2.transform.localPosition;
 				lButton2.transform.DOLocalMoveX(og_lPos.x - 3f, .5f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
 
-				Vector3 og_rPos = rButton2.transform.position;
+				Vector3 og_rPos = rButton2.transform.localPosition;
 				rButton2.transform.DOLocalMoveX(og_rPos.x + 3, .5f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
 
 				// This instance was kept alive through the movie scene. When it was flagged there,

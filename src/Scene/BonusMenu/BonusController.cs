@@ -73,6 +73,8 @@ namespace Scene.BonusMenu
 
         void Update()
         {
+            // Once OK or cancel has started the slide-out, the menu takes no more input.
+            if (pushedOKButton) return;
             if (VitaButtonInput.DOWN_MOVEMENTCURSOR())
             {
                 UpDownAction(1);
@@ -113,6 +115,7 @@ namespace Scene.BonusMenu
 
         public void PushCancelButton()
         {
+            pushedOKButton = true;
             menus[SelectedIndex].SetSprite(menus[SelectedIndex].GetCurrentSpriteDef().name.Replace("_on", "_off"));
             ExtensionManager.SetText(basicKnowledgeText, string.Empty);
 

@@ -259,6 +259,7 @@ namespace Scene.MainMenu
 						}
 						break;
 					default:
+						accessed = false;
 						break;
 					}
 				}

@@ -127,8 +127,7 @@ namespace Scene.OptionMenu
         {
             if (isPressedCircle)
             {
-                // FocusIndex indexes SCENE_NAMES, which has three entries, so a focus of 3 or more
-                // throws out of range.
+                // FocusIndex indexes SCENE_NAMES; the achievement list after them slides nothing out.
                 Common.Instance().LoadLevel(SCENE_NAMES[move_selection_item_.FocusIndex]);
                 return;
             }
@@ -146,6 +145,12 @@ namespace Scene.OptionMenu
 		    // Ignored while a fade, help or backup window is up, or while sliding, so a slide
 		    // can't restart mid-way or overlap a load.
 		    if (IsLevelFadeLoading || screen_menu_slider_.IsTransiting) return;
+		    // The achievement list is no scene: circle on it does what a tap on its button does.
+		    if (move_selection_item_.FocusIndex >= SCENE_NAMES.Length)
+		    {
+		        GameObject.Find("parent/Menu/btnAchievementList").GetComponent<OptionMenu_AchievementButton>().Pressed(null);
+		        return;
+		    }
 
             isPressedCircle = true;
             

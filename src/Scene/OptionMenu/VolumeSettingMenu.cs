@@ -545,9 +545,8 @@ namespace Scene.OptionMenu
 			int sevol = Common.Instance ().system_data.se_volume;
 			int voicevol = Common.Instance ().system_data.voice_volume;
 			string t = string.Format ("{0}|{1}|{2}|{3}", bgmvol.ToString (), (sysvol).ToString (), sevol.ToString (), (voicevol).ToString ()).Trim ();
-			// This compares the saved system data with the snapshot taken at load, not with the
-			// live sliders. It only reports a change after SaveOptionSoundSetting has written to
-			// system_data.
+			// The audio system keeps the live volumes in system_data, so this compares them with
+			// the snapshot taken at load.
 			return t != volumeText;
 		}
 

@@ -9,6 +9,7 @@ Database.StringTable = {
 		"Change the volume of music, sounds and voices.",
 		"Look back on the name tags you have found.",
 		"Look back on the endings you have reached.",
+		"See the achievements you have earned.",
 	},
 
 	volume_setting = {
