@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.IO.Compression;
 
 using UnityEngine;
 
@@ -76,13 +75,15 @@ public class BackupController : MonoBehaviour
 				string zipPath = SavedGames.Instance().LocalZipArchivePath();
 				File.WriteAllBytes(zipPath, data);
 
-				// UnZip_SaveDataDirectory empties the save folder first, so the archive is checked before.
-				if (!IsReadableArchive(zipPath))
+				try
+				{
+					SavedGames.Instance().UnZip_SaveDataDirectory(zipPath);
+				}
+				catch (InvalidDataException)
 				{
 					backupAndRestore.SwitchState(BackupAndRestore.iCloudConnectionState.Restore_DataCorrupted);
 					return;
 				}
-				SavedGames.Instance().UnZip_SaveDataDirectory(zipPath);
 				backupAndRestore.SwitchState(BackupAndRestore.iCloudConnectionState.Restore_Finished);
 			});
 		});
@@ -114,24 +115,5 @@ public class BackupController : MonoBehaviour
 			if (success) open();
 			else backupAndRestore.SwitchState(BackupAndRestore.iCloudConnectionState.Backup_FailedToConnection);
 		});
-	}
-
-	private static bool IsReadableArchive(string path)
-	{
-		try
-		{
-			using (ZipArchive zip = ZipFile.OpenRead(path))
-			{
-				foreach (ZipArchiveEntry entry in zip.Entries)
-				{
-					using (Stream s = entry.Open()) s.CopyTo(Stream.Null);
-				}
-			}
-			return true;
-		}
-		catch (InvalidDataException)
-		{
-			return false;
-		}
 	}
 }

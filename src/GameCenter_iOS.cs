@@ -153,9 +153,10 @@ public class GameCenter_iOS : MonoBehaviour
           for(int i = 0; i < achievements.Length;i++)
           {
             // The final achievement is skipped; if every other one is completed, entry 0 of the
-            // index table is reported.
+            // index table is reported, unless it is completed already.
             if(achievements[i].id == Id38)
             {
+              if(achievements[i].completed) { flag = true; break; }
               continue;
             }
             if(!achievements[i].completed)

@@ -472,8 +472,11 @@ public class SavedGames
 
 	public void UnZip_SaveDataDirectory(string cloudZipPath){
 
-		// Every local slot file is deleted before extraction, so the folder ends up holding only
-		// what the archive contains.
+		// A trial extraction aside fails on a missing or corrupt archive before anything is
+		// deleted. Then every local slot file is deleted before extraction, so the folder ends up
+		// holding only what the archive contains.
+		ZipUtil.Unzip (cloudZipPath, localSaveFileDirectoryPath + "_restore");
+		Directory.Delete (localSaveFileDirectoryPath + "_restore", true);
 		string[] localFilePath = Directory.GetFiles (localSaveFileDirectoryPath);
 
 		if (localFilePath != null) {

@@ -128,6 +128,12 @@ public class BackupTests : WorldTest
 		foreach (var name in AchievementDB_Mobile.Index2ID_Dict.Skip(1).Take(others)) Social.ReportProgress(Id(name), 100.0, ok => Assert.True(ok));
 		Frames(60 * 6);
 		Assert.Equal(finality, Server().Contains(GPGSIDs.achievement_finality));
+		// Once it is in, it is not reported again (after the start's upload of the local list).
+		Func<int> reports = () => World.Log.Count(l => l.EndsWith("report " + GPGSIDs.achievement_finality + " 100"));
+		Frames(60 * 15);
+		int sent = reports();
+		Frames(60 * 20);
+		Assert.Equal(sent, reports());
 	}
 
 	[Fact]
