@@ -64,12 +64,12 @@ public class FadeEffect : FadeQuad
 	{
 		QuadPreparation();
 
-		// The sign is flipped so the delegates' formulas move the quad back toward 0 from
-		// size_y_*dir.
+		// The sign is flipped as in FadeinShutter; the quad starts at size_y_*dir_, where the
+		// delegate's formula begins, and moves back toward 0.
 		dir_	= -dir;
 
 		quad_.transform.LocalPositionX( 0 );
-		quad_.transform.LocalPositionY( size_y_ * dir );
+		quad_.transform.LocalPositionY( size_y_ * dir_ );
 
 		SetState( State.kFadeout , DelegateFadeoutShutter );
 

@@ -22,9 +22,10 @@ public class PlayMovieMain : MonoBehaviour
         // The movie is copied to one fixed cache file, so each call overwrites the last movie. The
         // file is deleted on application quit.
         File.WriteAllBytes(cacheFilePath, www.bytes);
+        www.Dispose();
         
-        // With CancelOnInput, any input ends the movie, whatever the enable_skip flag says.
-        Handheld.PlayFullScreenMovie(cacheFilePath, Color.black, FullScreenMovieControlMode.CancelOnInput);
+        // With CancelOnInput, any input ends the movie; without enable_skip it plays to its end.
+        Handheld.PlayFullScreenMovie(cacheFilePath, Color.black, enable_skip_ ? FullScreenMovieControlMode.CancelOnInput : FullScreenMovieControlMode.Hidden);
     }
 
     VitaButtonInput vita_button_input_;

@@ -69,6 +69,11 @@ public class EngineJobsTests : WorldTest
 		Frames(35);
 		Assert.Equal(-1320, quad.transform.localPosition.y);
 		Assert.Equal(FadeQuad.State.kInvisible, fade.state);
+		// The shutter closes from where it starts, without a jump.
+		fade.FadeoutShutter(1);
+		float start = quad.transform.localPosition.y;
+		Frames(1);
+		Assert.InRange(quad.transform.localPosition.y - start, -50, 50);
 	}
 
 	[Fact]

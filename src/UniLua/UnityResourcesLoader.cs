@@ -28,8 +28,9 @@ namespace UniLua
                     System.Threading.Thread.Sleep(1);
                 }
 
-            if (!string.IsNullOrEmpty(www.error)) return null;
+            if (!string.IsNullOrEmpty(www.error)) { www.Dispose(); return null; }
             byte[] bytes = www.bytes;
+            www.Dispose();
             MemoryStream ms = new MemoryStream(bytes);
 
             return ms;

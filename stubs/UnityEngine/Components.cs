@@ -131,7 +131,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum FullScreenMovieControlMode { CancelOnInput }
+	public enum FullScreenMovieControlMode { CancelOnInput, Hidden }
 	public static class Handheld
 	{
 		/// <summary>Movies the game asked to play (not Unity API).</summary>

@@ -346,7 +346,9 @@ namespace Scene.BonusMenu
             }
 
             // This never returns null, so the null check in LoadMessage never skips parsing.
-            return new MemoryStream(scenario.bytes);
+            MemoryStream stream = new MemoryStream(scenario.bytes);
+            scenario.Dispose();
+            return stream;
         }
 
         private void LoadMessage(string file)
